@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[AddComponentMenu("2D Toolkit/UI/Core/tk2dUISpriteAnimator")]
+public class tk2dUISpriteAnimator : tk2dSpriteAnimator {
+	
+	public override void LateUpdate()
+	{
+		// Uses UI time so animations keep running while paused.
+		UpdateAnimation( tk2dUITime.deltaTime );
+	}
+}
