@@ -59,7 +59,7 @@ public class CreditsController : MonoBehaviour {
 		// Reset so the next scene doesn't keep the sped-up timeScale.
 		Time.timeScale = 1f;
 		if(sceneModel.wonGame) {
-			if(GameModel.instance.CurrentWorldType == WorldType.Dark) {
+			if(GameModel.instance.CurrentWorldType == WorldType.Darkworld) {
 				// Only a dark-world win with no light level unlocked opens the light world unlock;
 				// otherwise it falls through to a normal exit.
 				if(GameModel.instance.UnlockedLightLevel == 0) {
@@ -82,7 +82,7 @@ public class CreditsController : MonoBehaviour {
 	}
 	
 	private void ExitNormal() {
-		int exitLevelIndex = GameModel.instance.CurrentWorldType == WorldType.Dark ? GameModel.instance.UnlockedLevel : GameModel.instance.UnlockedLightLevel;
+		int exitLevelIndex = GameModel.instance.CurrentWorldType == WorldType.Darkworld ? GameModel.instance.UnlockedLevel : GameModel.instance.UnlockedLightLevel;
 		GameModel.instance.GotoLevelSelect(LevelSelectMode.ExitFromLevel, exitLevelIndex, exitLevelIndex);
 	}
 	

@@ -117,7 +117,7 @@ public class GameController : MonoBehaviour
             sceneModel.advancedFromPreviousLevel = false;
         }
 
-        AnalyticsTracker.Start(sceneModel.levelIndex, sceneModel.retryAttempt, isReplay);
+        RAC7Analytics.Start(sceneModel.levelIndex, sceneModel.retryAttempt, isReplay);
     }
 
     void OnDestroy() 
@@ -288,7 +288,7 @@ public class GameController : MonoBehaviour
     public void WinLevelLogic()
     {
         bool isTestWorld = LevelDatabase.IsTestLevel(sceneModel.levelIndex);
-        AnalyticsTracker.Finish(true, player.collectedTreasure, "normal");
+        RAC7Analytics.Finish(true, player.collectedTreasure, "normal");
 
         if (!isTestWorld)
         {
@@ -361,7 +361,7 @@ public class GameController : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        AnalyticsTracker.Finish(false, player.collectedTreasure, "normal");
+        RAC7Analytics.Finish(false, player.collectedTreasure, "normal");
 
         // The death colour covers the screen before cleanup and the reload, and the same model is
         // reused with isRetry set so the next load flashes the death colour and skips the intro.
@@ -553,13 +553,13 @@ public class GameController : MonoBehaviour
 
     public void OnPressRestart()
     { 
-        AnalyticsTracker.Finish(false, player.collectedTreasure, "hitRestart");
+        RAC7Analytics.Finish(false, player.collectedTreasure, "hitRestart");
         StartCoroutine(ExitSequence( () => GameModel.instance.GotoGame(sceneModel.levelIndex, true)));
     }
 
     public void OnPressExit()
     {
-        AnalyticsTracker.Finish(false, player.collectedTreasure, "hitExit");
+        RAC7Analytics.Finish(false, player.collectedTreasure, "hitExit");
         StartCoroutine(ExitSequence( () => GameModel.instance.GotoLevelSelect(LevelSelectMode.ExitFromLevel, sceneModel.levelIndex, sceneModel.levelIndex)));
     }
 

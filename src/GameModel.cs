@@ -216,7 +216,7 @@ public class GameModel
 		// The all-treasures target is a fixed 15 here, not TreasureCount.
 		Achievements.COLLECT_ALL_TREASURES.Progress(TreasuresCollected, 15);
 
-		AnalyticsTracker.CollectTreasure();
+		RAC7Analytics.CollectTreasure();
 	}
 	
 	public void CompleteLevel(int levelIndex)
@@ -233,7 +233,7 @@ public class GameModel
 			
 			// Analytics fires only when this call unlocked exactly one new level.
 			if(UnlockedLevel == oldLevel+1)
-				AnalyticsTracker.UnlockLevel(oldLevel, false);
+				RAC7Analytics.UnlockLevel(oldLevel, false);
 		}
 		else if(CurrentWorldType == WorldType.Lightworld)
 		{
@@ -241,7 +241,7 @@ public class GameModel
 			UnlockedLightLevel = Mathf.Max(levelIndex+1, UnlockedLightLevel);
 			
 			if(UnlockedLightLevel == oldLevel+1)
-				AnalyticsTracker.UnlockLevel(oldLevel, true);
+				RAC7Analytics.UnlockLevel(oldLevel, true);
 		}
 		
 		userProfile.Save();

@@ -887,7 +887,7 @@ public class LevelBuilder : MonoBehaviour {
 	/// 0.75 of the range. The 1.4 factor stretches every lifetime before per-wave randomness is
 	/// added.
 	/// </summary>
-	public void MakeSound(Vector2 position, int numWaves, float lifetime, Color color, int maxBounces, SoundType soundType, float lineWidth, float minAngle, float maxAngle, Vector3 extraVelocity, float startOffsetMin = 0f, float startOffsetMax = 0f) {
+	public void MakeSound(Vector2 position, int numWaves, float lifetime, Color color, int maxBounces, SoundType soundType, float lineWidth, float minAngle = 0f, float maxAngle = Mathf.PI * 2.0f, Vector3 extraVelocity = default(Vector3), float startOffsetMin = 0f, float startOffsetMax = 0f) {
 		lifetime *= 1.4f;
 		// The random start offset is used only when startOffsetMax is non-zero; a non-zero min
 		// with a zero max is ignored.

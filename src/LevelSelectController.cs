@@ -271,12 +271,10 @@ public class LevelSelectController : MonoBehaviour
 
 		    // dark / light worlds
 		    bool locked = !GameModel.instance.HasUnlockedLevel(i);
-            GameModel.instance.HasStarredLevel(i);
-            bool starred = false;
+            bool starred = GameModel.instance.HasStarredLevel(i);
 
 		    bool isLightProgress1 = !GameModel.instance.HasUnlockedLightLevel(i);
-            GameModel.instance.HasStarredLevel(i);
-            bool isLightProgress2 = false;
+            bool isLightProgress2 = GameModel.instance.HasStarredLevel(i);
 
 			// web and test levels are always unlocked
 			if (level.levelType == BaseLevelController.LevelType.Web || level.isTestLevel)

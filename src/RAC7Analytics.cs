@@ -44,6 +44,16 @@ public class RAC7Analytics
 	}
 
 	[Conditional("ANALYTICS_ENABLED")]
+	public static void UnlockLevel(int levelIndex, bool isLightWorld)
+	{
+	}
+
+	[Conditional("ANALYTICS_ENABLED")]
+	public static void CollectTreasure()
+	{
+	}
+
+	[Conditional("ANALYTICS_ENABLED")]
 	public static void Finish(bool didWin, bool gotTreasure, string endReason, float length = 0)
 	{
 	}

@@ -1,0 +1,13 @@
+// Stand-in for InControl's InputControl (input library, not available): a device's button or axis of one InputControlType.
+namespace InControl
+{
+	public class InputControl : OneAxisInputControl
+	{
+		public readonly InputControlType Target;
+
+		public InputControl(InputControlType target)
+		{
+			Target = target;
+		}
+	}
+}

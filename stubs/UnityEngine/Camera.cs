@@ -1,0 +1,75 @@
+// Stand-in for the UnityEngine scripting API (engine not available): Camera, with the screen/viewport/world conversions
+// computed from its transform, projection and Screen.width/height. Nothing is drawn.
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		/// <summary>Vertical field of view in degrees (perspective cameras).</summary>
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public int cullingMask = -1;
+		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
+
+		float m_Aspect = -1f;
+
+		/// <summary>The first enabled camera tagged MainCamera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in PlayerLoop.Active<Camera>()) if (c.tag == "MainCamera") return c;
+				return null;
+			}
+		}
+
+		/// <summary>Width over height; follows the screen until set.</summary>
+		public float aspect
+		{
+			get { return m_Aspect > 0f ? m_Aspect : (Screen.height > 0 ? (float)Screen.width / Screen.height : 1f); }
+			set { m_Aspect = value; }
+		}
+
+		float HalfHeightAt(float distance)
+		{
+			return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+		}
+
+		/// <summary>Viewport x, y run 0..1 across the screen; z is the distance in front of the camera.</summary>
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float h = HalfHeightAt(position.z);
+			Vector3 local = new Vector3((position.x * 2f - 1f) * h * aspect, (position.y * 2f - 1f) * h, position.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float h = HalfHeightAt(local.z);
+			if (h == 0f) return new Vector3(0.5f, 0.5f, local.z);
+			return new Vector3(local.x / (h * aspect) * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
+		}
+
+		/// <summary>Screen pixels from the bottom left; z is the distance in front of the camera.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		}
+
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			if (orthographic)
+				return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)), transform.rotation * Vector3.forward);
+			return new Ray(transform.position, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
+		}
+	}
+}

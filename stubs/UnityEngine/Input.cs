@@ -1,0 +1,149 @@
+// Stand-in for the UnityEngine scripting API (engine not available): Input, read by the game as in Unity and set by
+// the host (keys, joystick buttons, mouse, raw axes, joystick names, touches). Down/up edges are taken once a frame.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> pressedSinceFrame = new HashSet<KeyCode>();
+		static HashSet<KeyCode> frameKeys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> previousKeys = new HashSet<KeyCode>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static string[] joystickNames = new string[0];
+		static Touch[] currentTouches = new Touch[0];
+
+		public static Vector3 mousePosition { get; private set; }
+		public static bool multiTouchEnabled = true;
+
+		// ---- host setters ----
+
+		public static void SetKey(KeyCode key, bool down)
+		{
+			if (down) { held.Add(key); pressedSinceFrame.Add(key); }
+			else held.Remove(key);
+		}
+
+		public static void SetAxisRaw(string name, float value) { axes[name] = value; }
+		public static void SetMouse(Vector3 position) { mousePosition = position; }
+		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
+		public static void SetJoystickNames(string[] names) { joystickNames = names ?? new string[0]; }
+		public static void SetTouches(Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
+
+		// A key pressed and released between two frames still counts as held for one frame.
+		internal static void BeginFrame()
+		{
+			previousKeys = frameKeys;
+			frameKeys = new HashSet<KeyCode>(held);
+			frameKeys.UnionWith(pressedSinceFrame);
+			pressedSinceFrame.Clear();
+		}
+
+		internal static void Reset()
+		{
+			held.Clear();
+			pressedSinceFrame.Clear();
+			frameKeys = new HashSet<KeyCode>();
+			previousKeys = new HashSet<KeyCode>();
+			axes.Clear();
+			joystickNames = new string[0];
+			currentTouches = new Touch[0];
+			mousePosition = Vector3.zero;
+		}
+
+		// ---- keys ----
+
+		static bool Held(HashSet<KeyCode> keys, KeyCode key)
+		{
+			if (keys.Contains(key)) return true;
+			// JoystickButtonN is button N of any joystick.
+			if (key >= KeyCode.JoystickButton0 && key <= KeyCode.JoystickButton19)
+				for (KeyCode k = KeyCode.Joystick1Button0 + (key - KeyCode.JoystickButton0); k <= KeyCode.Joystick8Button19; k += 20)
+					if (keys.Contains(k)) return true;
+			return false;
+		}
+
+		public static bool GetKey(KeyCode key) { return Held(frameKeys, key); }
+		public static bool GetKeyDown(KeyCode key) { return Held(frameKeys, key) && !Held(previousKeys, key); }
+		public static bool GetKeyUp(KeyCode key) { return !Held(frameKeys, key) && Held(previousKeys, key); }
+		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
+
+		// Unity's key names: "a", "space", "left shift", "joystick button 0", "joystick 1 button 0", ...
+		static KeyCode KeyFromName(string name)
+		{
+			string[] words = name.Split(' ');
+			if (words.Length == 3 && words[0] == "joystick" && words[1] == "button") return KeyCode.JoystickButton0 + int.Parse(words[2]);
+			if (words.Length == 4 && words[0] == "joystick" && words[2] == "button") return KeyCode.Joystick1Button0 + (int.Parse(words[1]) - 1) * 20 + int.Parse(words[3]);
+			if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
+			string[] aliases = { "up", "UpArrow", "down", "DownArrow", "left", "LeftArrow", "right", "RightArrow", "enter", "KeypadEnter", "left ctrl", "LeftControl", "right ctrl", "RightControl", "mouse 0", "Mouse0", "mouse 1", "Mouse1", "mouse 2", "Mouse2" };
+			int alias = Array.IndexOf(aliases, name);
+			if (alias >= 0 && alias % 2 == 0) name = aliases[alias + 1];
+			KeyCode key;
+			if (Enum.TryParse(name.Replace(" ", ""), true, out key)) return key;
+			throw new ArgumentException("Input Key named: " + name + " is unknown");
+		}
+
+		public static bool anyKey
+		{
+			get { return frameKeys.Count > 0; }
+		}
+
+		public static bool anyKeyDown
+		{
+			get
+			{
+				foreach (KeyCode key in frameKeys)
+					if (!previousKeys.Contains(key)) return true;
+				return false;
+			}
+		}
+
+		// ---- mouse ----
+
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+		// ---- axes ----
+
+		public static float GetAxisRaw(string axisName)
+		{
+			float value;
+			if (axes.TryGetValue(axisName, out value)) return value;
+			if (axisName == "Horizontal") return Direction(KeyCode.A, KeyCode.D, KeyCode.LeftArrow, KeyCode.RightArrow);
+			if (axisName == "Vertical") return Direction(KeyCode.S, KeyCode.W, KeyCode.DownArrow, KeyCode.UpArrow);
+			return 0f;
+		}
+
+		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
+
+		static float Direction(KeyCode negative, KeyCode positive, KeyCode negative2, KeyCode positive2)
+		{
+			return (GetKey(positive) || GetKey(positive2) ? 1f : 0f) - (GetKey(negative) || GetKey(negative2) ? 1f : 0f);
+		}
+
+		public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
+
+		// ---- touches ----
+
+		public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
+		public static int touchCount { get { return currentTouches.Length; } }
+		public static Touch GetTouch(int index) { return currentTouches[index]; }
+	}
+}

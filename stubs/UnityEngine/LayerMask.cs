@@ -1,0 +1,39 @@
+// Stand-in for the UnityEngine scripting API (engine not available): LayerMask, with the engine's built-in layers and the
+// game's layers (the names in src/Layers.cs) from layer 8 on, as a project's tag manager would list them.
+namespace UnityEngine
+{
+	public struct LayerMask
+	{
+		static readonly string[] s_Names = {
+			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+			"Player", "Exit", "Enemy", "Trap", "SoundWave", "SingleObject", "", "",
+			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
+
+		int m_Mask;
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int intVal) { LayerMask mask = new LayerMask(); mask.m_Mask = intVal; return mask; }
+
+		/// <summary>-1 for an unknown name.</summary>
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			return System.Array.IndexOf(s_Names, layerName);
+		}
+
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] : ""; }
+
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string name in layerNames)
+			{
+				int layer = NameToLayer(name);
+				if (layer != -1) mask |= 1 << layer;
+			}
+			return mask;
+		}
+	}
+}

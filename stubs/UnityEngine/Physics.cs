@@ -1,0 +1,118 @@
+// Stand-in for the UnityEngine scripting API (engine not available): the 3D colliders that the menus' buttons and the
+// tap trigger carry (Collider, BoxCollider, SphereCollider), with Collider.Raycast really hitting them along a Ray.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		Vector3 m_Origin, m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+		public Vector3 origin { get { return m_Origin; } }
+		public Vector3 direction { get { return m_Direction; } }
+		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+		public float distance { get; internal set; }
+		public Collider collider { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	public abstract class Collider : Component
+	{
+		public bool enabled = true;
+
+		/// <summary>Distance along the ray (direction normalized) to this collider, or false.</summary>
+		internal abstract bool Intersect(Ray ray, out float distance, out Vector3 normal);
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			hitInfo = new RaycastHit();
+			float t;
+			Vector3 n;
+			if (!enabled || !Intersect(ray, out t, out n) || t > distance) return false;
+			hitInfo.collider = this;
+			hitInfo.point = ray.GetPoint(t);
+			hitInfo.normal = n;
+			hitInfo.distance = t;
+			return true;
+		}
+
+		internal static Vector3 WorldPoint(Transform t, Vector3 p)
+		{
+			for (; t != null; t = t.parent) p = t.localRotation * Vector3.Scale(p, t.localScale) + t.localPosition;
+			return p;
+		}
+
+		internal static Vector3 LocalPoint(Transform t, Vector3 p)
+		{
+			if (t == null) return p;
+			p = Quaternion.Inverse(t.localRotation) * (LocalPoint(t.parent, p) - t.localPosition);
+			Vector3 s = t.localScale;
+			return new Vector3(s.x != 0f ? p.x / s.x : 0f, s.y != 0f ? p.y / s.y : 0f, s.z != 0f ? p.z / s.z : 0f);
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+
+		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+		{
+			// In the box's local space the ray keeps its parameter, so the hit distance stays in world units.
+			Vector3 o = LocalPoint(transform, ray.origin) - center;
+			Vector3 d = LocalPoint(transform, ray.origin + ray.direction) - center - o;
+			Vector3 h = size * 0.5f;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			int axis = 0;
+			distance = 0f;
+			normal = Vector3.zero;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Mathf.Abs(d[i]) < 1E-12f)
+				{
+					if (o[i] < -h[i] || o[i] > h[i]) return false;
+					continue;
+				}
+				float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
+				if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+				if (t1 > near) { near = t1; axis = i; }
+				far = Mathf.Min(far, t2);
+				if (near > far) return false;
+			}
+			if (far < 0f) return false;
+			distance = Mathf.Max(near, 0f);
+			Vector3 local = Vector3.zero;
+			local[axis] = d[axis] > 0f ? -1f : 1f;
+			normal = transform.rotation * local;
+			return true;
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+
+		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+		{
+			Vector3 c = WorldPoint(transform, center);
+			Vector3 s = transform.lossyScale;
+			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+			Vector3 m = ray.origin - c;
+			float b = Vector3.Dot(m, ray.direction), k = m.sqrMagnitude - r * r;
+			float disc = b * b - k;
+			distance = 0f;
+			normal = Vector3.zero;
+			if ((k > 0f && b > 0f) || disc < 0f) return false;
+			distance = Mathf.Max(0f, -b - Mathf.Sqrt(disc));
+			normal = (ray.GetPoint(distance) - c).normalized;
+			return true;
+		}
+	}
+}
