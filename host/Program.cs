@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
@@ -30,7 +32,7 @@ namespace Host
 				{
 					case "--scene": o.Scene = value; break;
 					case "--level": o.Level = int.Parse(value, CultureInfo.InvariantCulture); break;
-					case "--world": o.World = value == "light" ? WorldType.Lightworld : WorldType.Darkworld; break;
+					case "--world": o.World = value == "light" ? WorldType.Lightworld : value == "dark" ? WorldType.Darkworld : throw new ArgumentException("--world dark|light"); break;
 					case "--seconds": o.Seconds = float.Parse(value, CultureInfo.InvariantCulture); break;
 					case "--input": o.Input = value; break;
 					case "--save": o.Save = value; break;
@@ -65,6 +67,7 @@ namespace Host
 			script.Clear();
 			releaseAfterFrame.Clear();
 			PlayerLoop.Reset();
+			FreshStatics();
 			Directory.CreateDirectory(options.Save);
 			Application.persistentDataPath = options.Save;
 			Application.systemLanguage = options.Language;
@@ -74,6 +77,30 @@ namespace Host
 			Data.Register(options);
 			PlayerLoop.SceneBuilder = Scenes.Build;
 			PlayerLoop.LoadScene(options.Scene);
+		}
+
+		static Dictionary<FieldInfo, object> initialStatics;
+
+		/// <summary>The game's static state as a new process has it (so Start can be called again, e.g. by tests):
+		/// the first call runs every static constructor of the game's types and keeps the values, later calls put
+		/// them back. Readonly statics (stateless instances) are left alone.</summary>
+		static void FreshStatics()
+		{
+			if (initialStatics != null)
+			{
+				foreach (KeyValuePair<FieldInfo, object> field in initialStatics) field.Key.SetValue(null, field.Value);
+				return;
+			}
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(GameController).Assembly.GetTypes())
+			{
+				if (type.IsGenericTypeDefinition) continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = f.GetValue(null);
+				}
+			}
 		}
 
 		/// <summary>Adds input script lines `TIME VERB ARGS` (# comments and blank lines skipped).</summary>

@@ -16,7 +16,7 @@ public class Enemy : MonoBehaviour, ISwitchable {
 	// How near a wave must come to be heard: radius while calm, engagedRadius once it has heard one.
 	public float radius = 30f;
 	public float engagedRadius = 45f;
-	// An engaged enemy that hears nothing for this long calms down again, unless it is always on.
+	// An engaged enemy that has stopped and heard nothing for this long calms down, unless always on.
 	public float calmDownTime = 5f;
 	public float distPerStep = 3f;
 	public Color waveColor = Color.red;
@@ -75,7 +75,7 @@ public class Enemy : MonoBehaviour, ISwitchable {
 		if (!this.IsActive) {
 			return;
 		}
-		if (this.isEngaged && !this.alwaysOn && Time.time - this.lastSoundTime > this.calmDownTime) {
+		if (this.isEngaged && !this.alwaysOn && this.speed == 0f && Time.time - this.lastSoundTime > this.calmDownTime) {
 			this.isEngaged = false;
 			this.UpdateRadius(this.radius);
 		}

@@ -225,7 +225,7 @@ public class PlayerController : MonoBehaviour {
 		Vector2 position = this.transform.position;
 
 		foreach (ExitPoint exit in level.exitPoints) {
-			if (exit.rect.Contains(position)) { Debug.Log("EXIT " + exit.rect.x + "," + exit.rect.y + "," + exit.rect.width + "," + exit.rect.height + " at " + position.x + "," + position.y);
+			if (exit.rect.Contains(position)) {
 				this.gameController.WinLevel();
 				return;
 			}

@@ -5,13 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>A collider's surface; a body bounces off it by the larger bounciness of the two touching colliders.</summary>
 	public class PhysicsMaterial2D : Object
 	{
-		public float friction = 0.4f;
 		public float bounciness = 0f;
-
-		public PhysicsMaterial2D() { }
-		public PhysicsMaterial2D(string name) { this.name = name; }
 	}
 
 	/// <summary>A collider's shape in world space: a circle, a closed convex polygon, or an open chain of segments.</summary>
@@ -92,7 +89,7 @@ namespace UnityEngine
 			Shape2D s = new Shape2D();
 			s.closed = closed;
 			s.points = new Vector2[local.Length];
-			for (int i = 0; i < local.Length; i++) s.points[i] = Physics2D.WorldPoint(transform, local[i]);
+			for (int i = 0; i < local.Length; i++) s.points[i] = transform.TransformPoint(local[i]);
 			s.min = s.max = s.points.Length > 0 ? s.points[0] : (Vector2)transform.position;
 			foreach (Vector2 p in s.points) { s.min = Vector2.Min(s.min, p); s.max = Vector2.Max(s.max, p); }
 			Vector2 sum = Vector2.zero;
@@ -135,8 +132,8 @@ namespace UnityEngine
 		{
 			Shape2D s = new Shape2D();
 			s.isCircle = true;
-			s.center = Physics2D.WorldPoint(transform, offset);
-			Vector3 scale = Physics2D.WorldScale(transform);
+			s.center = transform.TransformPoint(offset);
+			Vector3 scale = transform.lossyScale;
 			s.radius = radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y));
 			s.min = s.center - new Vector2(s.radius, s.radius);
 			s.max = s.center + new Vector2(s.radius, s.radius);

@@ -36,8 +36,8 @@ namespace UnityEngine
 		{
 			Rigidbody2D a = body, b = connectedBody;
 			if (a == null) return;
-			Vector2 target = b != null ? Physics2D.WorldPoint(b.transform, connectedAnchor) : connectedAnchor;
-			Vector2 d = Physics2D.WorldPoint(transform, anchor) - target;
+			Vector2 target = b != null ? (Vector2)b.transform.TransformPoint(connectedAnchor) : connectedAnchor;
+			Vector2 d = (Vector2)transform.TransformPoint(anchor) - target;
 			float length = d.magnitude;
 			if (length < 1E-06f) return;
 			Vector2 n = d / length;

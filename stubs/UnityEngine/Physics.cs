@@ -41,20 +41,6 @@ namespace UnityEngine
 			hitInfo.distance = t;
 			return true;
 		}
-
-		internal static Vector3 WorldPoint(Transform t, Vector3 p)
-		{
-			for (; t != null; t = t.parent) p = t.localRotation * Vector3.Scale(p, t.localScale) + t.localPosition;
-			return p;
-		}
-
-		internal static Vector3 LocalPoint(Transform t, Vector3 p)
-		{
-			if (t == null) return p;
-			p = Quaternion.Inverse(t.localRotation) * (LocalPoint(t.parent, p) - t.localPosition);
-			Vector3 s = t.localScale;
-			return new Vector3(s.x != 0f ? p.x / s.x : 0f, s.y != 0f ? p.y / s.y : 0f, s.z != 0f ? p.z / s.z : 0f);
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -65,8 +51,8 @@ namespace UnityEngine
 		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
 		{
 			// In the box's local space the ray keeps its parameter, so the hit distance stays in world units.
-			Vector3 o = LocalPoint(transform, ray.origin) - center;
-			Vector3 d = LocalPoint(transform, ray.origin + ray.direction) - center - o;
+			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
 			Vector3 h = size * 0.5f;
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			int axis = 0;
@@ -101,7 +87,7 @@ namespace UnityEngine
 
 		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
 		{
-			Vector3 c = WorldPoint(transform, center);
+			Vector3 c = transform.TransformPoint(center);
 			Vector3 s = transform.lossyScale;
 			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
 			Vector3 m = ray.origin - c;

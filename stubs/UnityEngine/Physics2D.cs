@@ -117,21 +117,6 @@ namespace UnityEngine
 
 		// ---- geometry ----
 
-		/// <summary>A point in the transform's local space (scale, rotation, position up the parent chain) in world space.</summary>
-		internal static Vector2 WorldPoint(Transform t, Vector2 local)
-		{
-			Vector3 p = local;
-			for (; t != null; t = t.parent) p = t.localRotation * Vector3.Scale(p, t.localScale) + t.localPosition;
-			return p;
-		}
-
-		internal static Vector3 WorldScale(Transform t)
-		{
-			Vector3 s = Vector3.one;
-			for (; t != null; t = t.parent) s = Vector3.Scale(s, t.localScale);
-			return s;
-		}
-
 		static float Cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
 
 		static Vector2 ClosestOnSegment(Vector2 p, Vector2 a, Vector2 b)
