@@ -140,6 +140,7 @@ namespace UnityEngine
 			Physics2D.ResetStandIn();
 			AudioListener.ResetStandIn();
 			Social.ResetStandIn();
+			GooglePlayGames.PlayGamesPlatform.ResetStandIn();
 		}
 
 		// ---- frame phases ----
