@@ -9,4 +9,30 @@ namespace tk2dRuntime
 		float Alpha { get; set; }
 		Vector3 scale { get; set; }
 	}
+
+	// The colour, alpha and scale that a sprite and a text mesh both hold.
+	public class Renderable : MonoBehaviour, IRenderable
+	{
+		[SerializeField] Color _color = Color.white;
+		[SerializeField] Vector3 _scale = Vector3.one;
+
+		public Color color
+		{
+			get { return _color; }
+			set { _color = value; }
+		}
+
+		// The colour's alpha.
+		public float Alpha
+		{
+			get { return _color.a; }
+			set { _color.a = value; }
+		}
+
+		public Vector3 scale
+		{
+			get { return _scale; }
+			set { _scale = value; }
+		}
+	}
 }

@@ -1,11 +1,9 @@
 // Stand-in for 2D Toolkit's tk2dTextMesh (2D Toolkit not available): holds the text and prints it when an active one shows it.
 using UnityEngine;
 
-public class tk2dTextMesh : MonoBehaviour, tk2dRuntime.IRenderable
+public class tk2dTextMesh : tk2dRuntime.Renderable
 {
 	[SerializeField] string _text = "";
-	[SerializeField] Color _color = Color.white;
-	[SerializeField] Vector3 _scale = Vector3.one;
 	public tk2dFontData font;
 	bool live;
 	string shownText;
@@ -14,25 +12,6 @@ public class tk2dTextMesh : MonoBehaviour, tk2dRuntime.IRenderable
 	{
 		get { return _text; }
 		set { _text = value; if (live) Show(); }
-	}
-
-	public Color color
-	{
-		get { return _color; }
-		set { _color = value; }
-	}
-
-	// The colour's alpha.
-	public float Alpha
-	{
-		get { return _color.a; }
-		set { _color.a = value; }
-	}
-
-	public Vector3 scale
-	{
-		get { return _scale; }
-		set { _scale = value; }
 	}
 
 	public void Commit()
