@@ -31,9 +31,7 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; } = -1;
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
 
 		// Deferred to the end of the frame, as Unity 4 does.
 		public static void LoadLevel(string name) { PlayerLoop.pendingLevel = name; }

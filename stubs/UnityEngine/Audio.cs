@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
 		public float pitch = 1f;
 
 		float m_Volume = 1f;

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log(object message) { PlayerLoop.Print("[log] " + Text(message)); }
 		public static void Log(object message, Object context) { Log(message); }

@@ -193,8 +193,6 @@ namespace UnityEngine
 			return parent == null ? go.objectName : PathOf(parent.gameObject) + "/" + go.objectName;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] found = FindGameObjectsWithTag(tag);

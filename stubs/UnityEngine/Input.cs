@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine scripting API (engine not available): Input, read by the game as in Unity and set by
-// the host (keys, joystick buttons, mouse, raw axes, joystick names, touches). Down/up edges are taken once a frame.
+// the host (keys, joystick buttons, mouse, raw axes, joystick names). Down/up edges are taken once a frame.
 using System;
 using System.Collections.Generic;
 
@@ -25,10 +25,8 @@ namespace UnityEngine
 		static HashSet<KeyCode> previousKeys = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static string[] joystickNames = new string[0];
-		static Touch[] currentTouches = new Touch[0];
 
 		public static Vector3 mousePosition { get; private set; }
-		public static bool multiTouchEnabled = true;
 
 		// ---- host setters ----
 
@@ -42,7 +40,6 @@ namespace UnityEngine
 		public static void SetMouse(Vector3 position) { mousePosition = position; }
 		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
 		public static void SetJoystickNames(string[] names) { joystickNames = names ?? new string[0]; }
-		public static void SetTouches(Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
 
 		// A key pressed and released between two frames still counts as held for one frame.
 		internal static void BeginFrame()
@@ -61,7 +58,6 @@ namespace UnityEngine
 			previousKeys = new HashSet<KeyCode>();
 			axes.Clear();
 			joystickNames = new string[0];
-			currentTouches = new Touch[0];
 			mousePosition = Vector3.zero;
 		}
 
@@ -131,19 +127,11 @@ namespace UnityEngine
 			return 0f;
 		}
 
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-
 		static float Direction(KeyCode negative, KeyCode positive, KeyCode negative2, KeyCode positive2)
 		{
 			return (GetKey(positive) || GetKey(positive2) ? 1f : 0f) - (GetKey(negative) || GetKey(negative2) ? 1f : 0f);
 		}
 
 		public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
-
-		// ---- touches ----
-
-		public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
-		public static int touchCount { get { return currentTouches.Length; } }
-		public static Touch GetTouch(int index) { return currentTouches[index]; }
 	}
 }

@@ -56,8 +56,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { StartCoroutine(InvokeRoutine(methodName, time, -1f), "Invoke " + methodName); }
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(InvokeRoutine(methodName, time, repeatRate), "Invoke " + methodName); }
-
 		public void CancelInvoke()
 		{
 			foreach (Coroutine c in Coroutine.running.ToArray())
@@ -65,8 +63,6 @@ namespace UnityEngine
 		}
 
 		public void CancelInvoke(string methodName) { StopCoroutine("Invoke " + methodName); }
-
-		public bool IsInvoking(string methodName) { return Coroutine.running.Exists(c => c.owner == this && c.methodName == "Invoke " + methodName); }
 
 		IEnumerator InvokeRoutine(string methodName, float time, float repeatRate)
 		{
@@ -79,6 +75,5 @@ namespace UnityEngine
 			while (repeatRate >= 0f);
 		}
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 			set { if (this is Component c) c.gameObject.objectName = value; else objectName = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float distance { get; internal set; }
 		public float fraction { get; internal set; }
 		public Collider2D collider { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -19,9 +18,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 
@@ -36,28 +33,9 @@ namespace UnityEngine
 			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
 		}
 
-		/// <summary>Every collider along the ray, nearest first.</summary>
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			return Cast(origin, direction, distance, layerMask, minDepth, maxDepth).ToArray();
-		}
-
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
 		{
 			return Raycast(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			foreach (Collider2D c in Candidates(layerMask, minDepth, maxDepth))
-				if (ShapeContains(c.Shape(), point)) return c;
-			return null;
-		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			Collider2D[] all = OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)

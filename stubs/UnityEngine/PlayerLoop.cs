@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static void LoadScene(string name)
 		{
 			pendingLevel = null;
-			Time.timeSinceLevelLoadStart = Time.time;
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.isPrefab && !go.dontDestroyOnLoad) DestroyNow(go);
 			Print("[scene] " + name);

@@ -93,13 +93,6 @@ namespace UnityEngine
 			m_Indices = new int[0];
 		}
 
-		public void RecalculateBounds()
-		{
-			if (m_Vertices.Length == 0) { bounds = new Bounds(); return; }
-			Bounds b = new Bounds(m_Vertices[0], Vector3.zero);
-			foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
-			bounds = b;
-		}
 	}
 
 	public class Shader : Object
@@ -143,9 +136,6 @@ namespace UnityEngine
 			m_Pixels = new Color32[width * height];
 		}
 
-		/// <summary>Pixels go row by row from the bottom row up.</summary>
-		public void SetPixels(Color[] colors) { m_Pixels = Array.ConvertAll(colors, c => (Color32)c); }
-		public Color[] GetPixels() { return Array.ConvertAll(m_Pixels, c => (Color)c); }
 
 		/// <summary>An 8-bit RGBA PNG of the pixels (top row first, as PNG stores it).</summary>
 		public byte[] EncodeToPNG()

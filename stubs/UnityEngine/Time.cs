@@ -5,9 +5,8 @@ namespace UnityEngine
 	public static class Time
 	{
 		static double gameTime, fixedGameTime, realTime;
-		static float frameDelta, unscaledFrameDelta;
+		static float frameDelta;
 		static bool inFixedStep;
-		internal static float timeSinceLevelLoadStart;
 
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -15,19 +14,13 @@ namespace UnityEngine
 		public static int frameCount { get; private set; }
 
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
-		public static float smoothDeltaTime { get { return frameDelta; } }
 		public static float time { get { return inFixedStep ? (float)fixedGameTime : (float)gameTime; } }
-		public static float fixedTime { get { return (float)fixedGameTime; } }
-		public static float unscaledDeltaTime { get { return unscaledFrameDelta; } }
-		public static float unscaledTime { get { return (float)realTime; } }
 		public static float realtimeSinceStartup { get { return (float)realTime; } }
-		public static float timeSinceLevelLoad { get { return time - timeSinceLevelLoadStart; } }
 
 		internal static void BeginFrame(float delta)
 		{
 			frameCount++;
 			realTime += delta;
-			unscaledFrameDelta = delta;
 			frameDelta = System.Math.Min(delta, maximumDeltaTime) * timeScale;
 			gameTime += frameDelta;
 		}
@@ -46,9 +39,8 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			gameTime = fixedGameTime = realTime = 0;
-			frameDelta = unscaledFrameDelta = 0f;
+			frameDelta = 0f;
 			inFixedStep = false;
-			timeSinceLevelLoadStart = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			maximumDeltaTime = 1f / 3f;

@@ -24,11 +24,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		playing = false;
 	}
 
-	public bool IsPlaying(string clipName)
-	{
-		return playing && currentClip == clipName;
-	}
-
 	public virtual void LateUpdate()
 	{
 		UpdateAnimation(Time.deltaTime);
