@@ -43,14 +43,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float h = HalfHeightAt(local.z);
-			if (h == 0f) return new Vector3(0.5f, 0.5f, local.z);
-			return new Vector3(local.x / (h * aspect) * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
-		}
-
 		/// <summary>Screen pixels from the bottom left; z is the distance in front of the camera.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{

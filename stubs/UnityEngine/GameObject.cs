@@ -193,15 +193,5 @@ namespace UnityEngine
 			return parent == null ? go.objectName : PathOf(parent.gameObject) + "/" + go.objectName;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return PlayerLoop.objects.FindAll(go => !go.destroyed && !go.IsPrefab && go.activeInHierarchy && go.tag == tag).ToArray();
-		}
 	}
 }
