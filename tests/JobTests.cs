@@ -31,10 +31,10 @@ namespace Tests
 			return UserProfileWrapper.Unwrap(File.ReadAllBytes(Path.Combine(h.Options.Save, GameModel.PROFILE_FILENAME))).Replace(" ", "");
 		}
 
-		/// <summary>The playing (or paused) audio sources of a clip.</summary>
+		/// <summary>The playing (or paused) audio sources of a clip (SoundKit drops a sound's source when it stops).</summary>
 		static AudioSource[] Sources(string clip)
 		{
-			return Object.FindObjectsOfType<AudioSource>().Where(s => s.clip != null && s.clip.name == clip && s.time > 0f).ToArray();
+			return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.clip != null && s.clip.name == clip).ToArray();
 		}
 
 		static int Count(Harness h, string text) { return h.Find(text).Count; }
@@ -89,7 +89,7 @@ namespace Tests
 			Vector3 walked = PlayerAt;
 			Assert.InRange(walked.x, 36f, 44f);
 			Assert.Equal(2, G.player.rockCount);
-			Assert.NotEmpty(Object.FindObjectsOfType<FootprintController>());
+			Assert.NotEmpty(Object.FindObjectsOfType(typeof(FootprintController)));
 			Assert.NotEmpty(G.level.activeSoundWaves);
 			Assert.Contains(Sources("step_left").Concat(Sources("step_right")), s => s.volume > 0.9f);
 			h.Run(0.9f);
@@ -125,11 +125,11 @@ namespace Tests
 			h.Run(1.1f);
 			Color32 exit = level.renderOptions.exitLineColor;
 			Rect rect = level.exitPoints[0].rect;
-			var inExit = Object.FindObjectsOfType<LineBatchRenderer>().SelectMany(b =>
+			var inExit = Object.FindObjectsOfType(typeof(LineBatchRenderer)).Cast<LineBatchRenderer>().SelectMany(b =>
 			{
-				Mesh mesh = b.GetComponent<MeshFilter>().mesh;
+				Mesh mesh = b.GetComponent<MeshFilter>().sharedMesh;
 				return mesh.vertices.Zip(mesh.colors32, (v, c) => (v, c));
-			}).Where(p => p.v != Vector3.zero && rect.Contains(p.v)).ToList();
+			}).Where(p => !p.v.Equals(Vector3.zero) && rect.Contains(p.v)).ToList();
 			Assert.Contains(inExit, p => p.c.r == exit.r && p.c.g == exit.g && p.c.b == exit.b);
 			Assert.All(inExit, p => Assert.True(p.c.a < 160));
 			h.Run(2);

@@ -48,16 +48,6 @@ public class Go : MonoBehaviour
 		step(GoUpdateType.TimeScaleIndependentUpdate, realDelta);
 	}
 
-	private void LateUpdate()
-	{
-		step(GoUpdateType.LateUpdate, Time.deltaTime);
-	}
-
-	private void FixedUpdate()
-	{
-		step(GoUpdateType.FixedUpdate, Time.fixedDeltaTime);
-	}
-
 	private static void step(GoUpdateType updateType, float deltaTime)
 	{
 		foreach (GoTween tween in tweens.ToArray())

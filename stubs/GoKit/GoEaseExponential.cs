@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class GoEaseExponential
 {
-	public static float EaseOut(float t, float b, float c, float d)
+	internal static float EaseOut(float t, float b, float c, float d)
 	{
 		return t >= d ? b + c : c * (1f - Mathf.Pow(2f, -10f * t / d)) + b;
 	}

@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class GoTween
 {
-	public readonly object target;
+	internal readonly object target;
 	private readonly float duration;
 	private readonly GoTweenConfig config;
 	private float elapsed;
 	private bool started;
 
-	public GoTween(object target, float duration, GoTweenConfig config)
+	internal GoTween(object target, float duration, GoTweenConfig config)
 	{
 		this.target = target;
 		this.duration = duration;

@@ -2,8 +2,6 @@
 public enum GoUpdateType
 {
 	Update,
-	LateUpdate,
-	FixedUpdate,
 	// Advances on real (unscaled) time, so it runs while Time.timeScale is 0.
 	TimeScaleIndependentUpdate
 }

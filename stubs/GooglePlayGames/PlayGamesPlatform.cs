@@ -7,15 +7,12 @@ namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public bool SavedGamesEnabled;
-
 		public class Builder
 		{
 			PlayGamesClientConfiguration configuration = new PlayGamesClientConfiguration();
 
 			public Builder EnableSavedGames()
 			{
-				configuration.SavedGamesEnabled = true;
 				return this;
 			}
 
@@ -33,8 +30,6 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform instance;
 		public static bool DebugLogEnabled;
-		public PlayGamesClientConfiguration configuration;
-		public bool activated;
 		InMemorySavedGameClient savedGameClient = new InMemorySavedGameClient();
 
 		public static PlayGamesPlatform Instance
@@ -46,15 +41,9 @@ namespace GooglePlayGames
 			}
 		}
 
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
-		{
-			Instance.configuration = configuration;
-		}
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 
-		public static void Activate()
-		{
-			Instance.activated = true;
-		}
+		public static void Activate() { }
 
 		public ISavedGameClient SavedGame
 		{
@@ -67,8 +56,8 @@ namespace GooglePlayGames
 			Social.SignOut();
 		}
 
-		// Stand-in hook (tests): a fresh platform with an empty cloud slot.
-		public static void ResetStandIn()
+		// Stand-in hook (PlayerLoop.Reset): a fresh platform with an empty cloud slot.
+		internal static void ResetStandIn()
 		{
 			instance = null;
 		}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadNetworkOnly }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
@@ -19,8 +19,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public interface ISavedGameMetadata
 	{
 		bool IsOpen { get; }
-		string Filename { get; }
-		string Description { get; }
 		TimeSpan TotalTimePlayed { get; }
 	}
 
@@ -37,9 +35,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public class SavedGameMetadataUpdate
 	{
-		public string UpdatedDescription;
-		public TimeSpan? UpdatedPlayedTime;
-		public byte[] UpdatedPngCoverImage;
+		internal TimeSpan? UpdatedPlayedTime;
 
 		public class Builder
 		{
@@ -47,7 +43,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 			public Builder WithUpdatedDescription(string description)
 			{
-				update.UpdatedDescription = description;
 				return this;
 			}
 
@@ -59,7 +54,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 			public Builder WithUpdatedPngCoverImage(byte[] newPngCoverImage)
 			{
-				update.UpdatedPngCoverImage = newPngCoverImage;
 				return this;
 			}
 
@@ -70,18 +64,16 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		}
 	}
 
-	public class SavedGameMetadata : ISavedGameMetadata
+	internal class SavedGameMetadata : ISavedGameMetadata
 	{
 		public bool IsOpen { get; set; }
 		public string Filename { get; set; }
-		public string Description { get; set; }
 		public TimeSpan TotalTimePlayed { get; set; }
-		public byte[] CoverImage { get; set; }
 	}
 
 	// The cloud: one slot's bytes and metadata. Open hands out an open copy of the metadata; a commit stores
 	// the bytes and the update and closes that copy. Every call needs the signed-in user.
-	public class InMemorySavedGameClient : ISavedGameClient
+	internal class InMemorySavedGameClient : ISavedGameClient
 	{
 		public byte[] data;
 		public SavedGameMetadata metadata;
@@ -92,7 +84,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			if (!Social.localUser.authenticated) { callback(SavedGameRequestStatus.AuthenticationError, null); return; }
 			if (metadata == null || metadata.Filename != filename)
 			{
-				metadata = new SavedGameMetadata { Filename = filename, Description = "" };
+				metadata = new SavedGameMetadata { Filename = filename };
 				data = new byte[0];
 			}
 			callback(SavedGameRequestStatus.Success, Copy(metadata, true));
@@ -111,9 +103,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			if (!Social.localUser.authenticated) { callback(SavedGameRequestStatus.AuthenticationError, null); return; }
 			if (!Holds(opened) || updatedBinaryData == null) { callback(SavedGameRequestStatus.BadInputError, null); return; }
 			data = (byte[])updatedBinaryData.Clone();
-			if (updateForMetadata.UpdatedDescription != null) metadata.Description = updateForMetadata.UpdatedDescription;
 			if (updateForMetadata.UpdatedPlayedTime.HasValue) metadata.TotalTimePlayed = updateForMetadata.UpdatedPlayedTime.Value;
-			if (updateForMetadata.UpdatedPngCoverImage != null) metadata.CoverImage = updateForMetadata.UpdatedPngCoverImage;
 			((SavedGameMetadata)opened).IsOpen = false;
 			callback(SavedGameRequestStatus.Success, Copy(metadata, false));
 		}
@@ -127,13 +117,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 		bool Holds(ISavedGameMetadata opened)
 		{
-			return opened is SavedGameMetadata && opened.IsOpen && metadata != null && opened.Filename == metadata.Filename;
+			return opened is SavedGameMetadata held && held.IsOpen && metadata != null && held.Filename == metadata.Filename;
 		}
 
 		static SavedGameMetadata Copy(SavedGameMetadata source, bool isOpen)
 		{
-			return new SavedGameMetadata { IsOpen = isOpen, Filename = source.Filename, Description = source.Description,
-				TotalTimePlayed = source.TotalTimePlayed, CoverImage = source.CoverImage };
+			return new SavedGameMetadata { IsOpen = isOpen, Filename = source.Filename, TotalTimePlayed = source.TotalTimePlayed };
 		}
 	}
 }

@@ -3,11 +3,6 @@ namespace InControl
 {
 	public class InputControl : OneAxisInputControl
 	{
-		public readonly InputControlType Target;
-
-		public InputControl(InputControlType target)
-		{
-			Target = target;
-		}
+		internal InputControl() { }
 	}
 }

@@ -7,14 +7,14 @@ namespace InControl
 	{
 		public class Range
 		{
-			public static readonly Range Complete = new Range(-1f, 1f);
+			internal static readonly Range Complete = new Range(-1f, 1f);
 			public static readonly Range Positive = new Range(0f, 1f);
 			public static readonly Range Negative = new Range(-1f, 0f);
 
-			public readonly float Minimum;
-			public readonly float Maximum;
+			internal readonly float Minimum;
+			internal readonly float Maximum;
 
-			public Range(float minimum, float maximum)
+			internal Range(float minimum, float maximum)
 			{
 				Minimum = minimum;
 				Maximum = maximum;
@@ -30,7 +30,7 @@ namespace InControl
 
 		// A value outside the source range gives 0; inside it is moved linearly onto the target range,
 		// e.g. Negative -> Negative with Invert turns -1 into 1 and 0 into 0.
-		public float MapValue(float value)
+		internal float MapValue(float value)
 		{
 			if (value < SourceRange.Minimum || value > SourceRange.Maximum)
 			{

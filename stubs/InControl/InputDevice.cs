@@ -7,10 +7,9 @@ namespace InControl
 	public class InputDevice
 	{
 		public readonly string Name;
-		public readonly string Meta;
 		public readonly TwoAxisInputControl LeftStick = new TwoAxisInputControl();
 		public readonly TwoAxisInputControl RightStick = new TwoAxisInputControl();
-		public readonly TwoAxisInputControl DPad = new TwoAxisInputControl();
+		internal readonly TwoAxisInputControl DPad = new TwoAxisInputControl();
 		// The left stick or the direction pad, whichever is pushed further.
 		public readonly TwoAxisInputControl Direction = new TwoAxisInputControl();
 
@@ -24,23 +23,21 @@ namespace InControl
 		{
 			Profile = profile;
 			Name = profile.Name;
-			Meta = profile.Meta;
 			JoystickId = joystickId;
 			JoystickName = joystickName;
 			controls = new InputControl[Enum.GetValues(typeof(InputControlType)).Length];
 			for (int i = 0; i < controls.Length; i++)
 			{
-				controls[i] = new InputControl((InputControlType)i);
+				controls[i] = new InputControl();
 			}
 		}
 
-		public InputControl GetControl(InputControlType type)
+		internal InputControl GetControl(InputControlType type)
 		{
 			return controls[(int)type];
 		}
 
 		public InputControl Action1 { get { return GetControl(InputControlType.Action1); } }
-		public InputControl Action2 { get { return GetControl(InputControlType.Action2); } }
 		public InputControl Action3 { get { return GetControl(InputControlType.Action3); } }
 		public InputControl Action4 { get { return GetControl(InputControlType.Action4); } }
 		public InputControl LeftBumper { get { return GetControl(InputControlType.LeftBumper); } }
@@ -49,11 +46,6 @@ namespace InControl
 		public InputControl DPadRight { get { return GetControl(InputControlType.DPadRight); } }
 		public InputControl DPadUp { get { return GetControl(InputControlType.DPadUp); } }
 		public InputControl DPadDown { get { return GetControl(InputControlType.DPadDown); } }
-
-		public bool MenuWasPressed
-		{
-			get { return GetControl(InputControlType.Menu).WasPressed || GetControl(InputControlType.Pause).WasPressed; }
-		}
 
 		// Reads every mapping of the profile; true when any control changed since the last frame.
 		internal bool Update()

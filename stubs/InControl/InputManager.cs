@@ -39,7 +39,7 @@ namespace InControl
 
 		// Creates the [AutoDiscover] profiles of the loaded game assemblies, attaches the keyboard-like
 		// ones (no JoystickNames) at once and hooks Update into PlayerLoop.EarlyUpdate.
-		public static void Setup()
+		internal static void Setup()
 		{
 			if (setupMarker != null)
 			{
@@ -73,7 +73,7 @@ namespace InControl
 			PlayerLoop.EarlyUpdate += Update;
 		}
 
-		public static void Update()
+		internal static void Update()
 		{
 			Setup();
 			UpdateJoysticks();

@@ -4,7 +4,7 @@ namespace InControl
 	public class OneAxisInputControl
 	{
 		public float Value { get; private set; }
-		public float LastValue { get; private set; }
+		internal float LastValue { get; private set; }
 
 		public bool IsPressed
 		{
@@ -21,7 +21,7 @@ namespace InControl
 			get { return Value == 0f && LastValue != 0f; }
 		}
 
-		public bool HasChanged
+		internal bool HasChanged
 		{
 			get { return Value != LastValue; }
 		}

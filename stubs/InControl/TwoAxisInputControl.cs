@@ -12,32 +12,15 @@ namespace InControl
 
 		public float X { get; private set; }
 		public float Y { get; private set; }
-		private Vector2 lastVector;
 
 		public Vector2 Vector
 		{
 			get { return new Vector2(X, Y); }
 		}
 
-		public bool IsPressed
-		{
-			get { return X != 0f || Y != 0f; }
-		}
-
-		public bool WasPressed
-		{
-			get { return IsPressed && lastVector == Vector2.zero; }
-		}
-
-		public bool WasReleased
-		{
-			get { return !IsPressed && lastVector != Vector2.zero; }
-		}
-
 		// Y is up positive; Left, Right, Up and Down hold how far the vector points that way (0..1).
 		internal void UpdateWithAxes(float x, float y)
 		{
-			lastVector = Vector;
 			X = x;
 			Y = y;
 			Left.UpdateWithValue(Mathf.Max(0f, -x));

@@ -16,7 +16,7 @@ namespace InControl
 		public InputControlMapping[] ButtonMappings = new InputControlMapping[0];
 		public InputControlMapping[] AnalogMappings = new InputControlMapping[0];
 
-		public bool IsJoystick
+		internal bool IsJoystick
 		{
 			get { return JoystickNames != null && JoystickNames.Length > 0; }
 		}
@@ -44,22 +44,14 @@ namespace InControl
 			return new KeyCodeAxisSource(negativeKeyCode, positiveKeyCode);
 		}
 
+		// The joystick buttons and axes that the game's profiles map.
 		protected static readonly InputControlSource
 			Button0 = new UnityButtonSource(0), Button1 = new UnityButtonSource(1), Button2 = new UnityButtonSource(2),
-			Button3 = new UnityButtonSource(3), Button4 = new UnityButtonSource(4), Button5 = new UnityButtonSource(5),
-			Button6 = new UnityButtonSource(6), Button7 = new UnityButtonSource(7), Button8 = new UnityButtonSource(8),
-			Button9 = new UnityButtonSource(9), Button10 = new UnityButtonSource(10), Button11 = new UnityButtonSource(11),
-			Button12 = new UnityButtonSource(12), Button13 = new UnityButtonSource(13), Button14 = new UnityButtonSource(14),
-			Button15 = new UnityButtonSource(15), Button16 = new UnityButtonSource(16), Button17 = new UnityButtonSource(17),
-			Button18 = new UnityButtonSource(18), Button19 = new UnityButtonSource(19);
+			Button3 = new UnityButtonSource(3), Button4 = new UnityButtonSource(4), Button6 = new UnityButtonSource(6),
+			Button7 = new UnityButtonSource(7), Button8 = new UnityButtonSource(8), Button11 = new UnityButtonSource(11);
 
 		protected static readonly InputControlSource
 			Analog0 = new UnityAnalogSource(0), Analog1 = new UnityAnalogSource(1), Analog2 = new UnityAnalogSource(2),
-			Analog3 = new UnityAnalogSource(3), Analog4 = new UnityAnalogSource(4), Analog5 = new UnityAnalogSource(5),
-			Analog6 = new UnityAnalogSource(6), Analog7 = new UnityAnalogSource(7), Analog8 = new UnityAnalogSource(8),
-			Analog9 = new UnityAnalogSource(9), Analog10 = new UnityAnalogSource(10), Analog11 = new UnityAnalogSource(11),
-			Analog12 = new UnityAnalogSource(12), Analog13 = new UnityAnalogSource(13), Analog14 = new UnityAnalogSource(14),
-			Analog15 = new UnityAnalogSource(15), Analog16 = new UnityAnalogSource(16), Analog17 = new UnityAnalogSource(17),
-			Analog18 = new UnityAnalogSource(18), Analog19 = new UnityAnalogSource(19);
+			Analog3 = new UnityAnalogSource(3), Analog6 = new UnityAnalogSource(6), Analog7 = new UnityAnalogSource(7);
 	}
 }

@@ -123,7 +123,7 @@ public class SoundKit : MonoBehaviour
 		private bool stopAfterFade;
 		private Action fadeComplete;
 
-		public SKSound(SoundKit soundKit, AudioSource audioSource, AudioClip audioClip, float volume, bool loop)
+		internal SKSound(SoundKit soundKit, AudioSource audioSource, AudioClip audioClip, float volume, bool loop)
 		{
 			this.soundKit = soundKit;
 			this.audioSource = audioSource;
@@ -150,11 +150,7 @@ public class SoundKit : MonoBehaviour
 		public float Pan
 		{
 			get { return pan; }
-			set
-			{
-				pan = value;
-				if (audioSource != null) audioSource.pan = value;
-			}
+			set { pan = value; }
 		}
 
 		public bool isPlaying

@@ -7,29 +7,23 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		readonly string m_ClassName;
-
-		public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
+		internal AndroidJavaObject() { }
 
 		static T Empty<T>()
 		{
 			if (typeof(T) == typeof(string)) return (T)(object)"";
-			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("java.lang.Object");
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject();
 			if (typeof(T) == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass("java.lang.Object");
 			return default(T);
 		}
 
-		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Empty<T>(); }
 		public T GetStatic<T>(string fieldName) { return Empty<T>(); }
 		public void Dispose() { }
-		public override string ToString() { return m_ClassName; }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className) { }
+		public AndroidJavaClass(string className) { }
 	}
 }

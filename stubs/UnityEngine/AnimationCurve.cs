@@ -1,34 +1,26 @@
 // Stand-in for the UnityEngine scripting API (engine not available): AnimationCurve and Keyframe, evaluated as Hermite
-// splines between the keys and clamped to the first and last key outside them.
+// splines (flat tangents) between the keys and clamped to the first and last key outside them.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public struct Keyframe
 	{
-		public float time;
-		public float value;
-		public float inTangent;
-		public float outTangent;
+		internal float time;
+		internal float value;
 
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[System.Serializable]
 	public class AnimationCurve
 	{
-		List<Keyframe> m_Keys = new List<Keyframe>();
+		List<Keyframe> m_Keys;
 
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get { return m_Keys.ToArray(); }
-			set { m_Keys = new List<Keyframe>(value ?? new Keyframe[0]); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
+			m_Keys = new List<Keyframe>(keys ?? new Keyframe[0]);
+			m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
 		}
 
 		public float Evaluate(float time)
@@ -43,8 +35,7 @@ namespace UnityEngine
 			float dt = k1.time - k0.time;
 			float t = (time - k0.time) / dt;
 			float t2 = t * t, t3 = t2 * t;
-			float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
-			return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * m1;
+			return (2f * t3 - 3f * t2 + 1f) * k0.value + (-2f * t3 + 3f * t2) * k1.value;
 		}
 	}
 }

@@ -4,17 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-	}
-
 	public enum SystemLanguage
 	{
 		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
 		Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
-		Greek = 16, Hebrew = 17, Hugarian = 18, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21,
+		Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21,
 		Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28,
 		Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35,
 		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41,
@@ -27,20 +21,13 @@ namespace UnityEngine
 
 		public static string persistentDataPath = System.IO.Path.GetTempPath().TrimEnd('/', '\\');
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName { get; private set; } = "";
-		public static int loadedLevel { get; private set; } = -1;
+		internal static int loadedLevel { get; private set; } = -1;
 		public static bool isPlaying { get { return true; } }
 
 		// Deferred to the end of the frame, as Unity 4 does.
 		public static void LoadLevel(string name) { PlayerLoop.pendingLevel = name; }
-
-		public static void LoadLevel(int index)
-		{
-			if (index >= 0 && index < levelNames.Count) LoadLevel(levelNames[index]);
-			else Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-		}
 
 		// Scenes get their build index in the order they are first loaded.
 		internal static void SetLoadedLevel(string name)

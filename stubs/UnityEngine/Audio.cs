@@ -11,7 +11,7 @@ namespace UnityEngine
 		float m_Length;
 
 		/// <summary>Seconds.</summary>
-		public float length { get { return m_Length; } }
+		internal float length { get { return m_Length; } }
 
 		/// <summary>Host helper: a clip of the given name and length in seconds.</summary>
 		public static AudioClip Create(string name, float lengthSeconds)
@@ -27,8 +27,6 @@ namespace UnityEngine
 	{
 		static bool s_Pause;
 
-		public static float volume = 1f;
-
 		/// <summary>Holds every source's play position while set.</summary>
 		public static bool pause
 		{
@@ -40,7 +38,6 @@ namespace UnityEngine
 		internal static void ResetStandIn()
 		{
 			s_Pause = false;
-			volume = 1f;
 			AudioSource.s_Playing.Clear();
 		}
 	}
@@ -50,34 +47,23 @@ namespace UnityEngine
 		internal static readonly List<AudioSource> s_Playing = new List<AudioSource>();
 
 		public AudioClip clip;
-		public bool loop;
-		public float pitch = 1f;
+		internal bool loop;
 
 		float m_Volume = 1f;
-		float m_Pan;
 		bool m_Started;
 		bool m_Paused;
 		float m_Position;
 		float m_Clock;
 
-		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		/// <summary>-1 left .. 1 right.</summary>
-		public float pan { get { return m_Pan; } set { m_Pan = Mathf.Clamp(value, -1f, 1f); } }
+		internal float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
-		/// <summary>Seconds into the clip.</summary>
-		public float time
-		{
-			get { Advance(); return m_Position; }
-			set { Advance(); m_Position = Mathf.Max(0f, value); }
-		}
-
-		public bool isPlaying
+		internal bool isPlaying
 		{
 			get { Advance(); return m_Started && !m_Paused && clip != null && (loop || m_Position < clip.length); }
 		}
 
 		/// <summary>Starts the clip from its beginning, or resumes it after Pause.</summary>
-		public void Play()
+		internal void Play()
 		{
 			if (clip == null) return;
 			Advance();
@@ -92,7 +78,7 @@ namespace UnityEngine
 			PlayerLoop.Print("[sound] start " + clip.name);
 		}
 
-		public void Stop()
+		internal void Stop()
 		{
 			if (m_Started && clip != null) PlayerLoop.Print("[sound] stop " + clip.name);
 			m_Started = false;
@@ -100,14 +86,14 @@ namespace UnityEngine
 			m_Position = 0f;
 		}
 
-		public void Pause() { Advance(); if (m_Started) m_Paused = true; }
-		public void UnPause() { Advance(); m_Paused = false; }
+		internal void Pause() { Advance(); if (m_Started) m_Paused = true; }
+		internal void UnPause() { Advance(); m_Paused = false; }
 
 		/// <summary>Moves the play position on by the unscaled time since the last look.</summary>
 		void Advance()
 		{
 			float now = Time.realtimeSinceStartup;
-			float dt = Mathf.Max(0f, now - m_Clock) * pitch;
+			float dt = Mathf.Max(0f, now - m_Clock);
 			m_Clock = now;
 			if (m_Started && !m_Paused && !AudioListener.pause) m_Position += dt;
 		}

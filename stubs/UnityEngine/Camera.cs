@@ -7,14 +7,12 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		/// <summary>Vertical field of view in degrees (perspective cameras).</summary>
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-
-		float m_Aspect = -1f;
+		internal float fieldOfView = 60f;
+		internal float nearClipPlane = 0.3f;
+		internal float farClipPlane = 1000f;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
-		public static Camera main
+		internal static Camera main
 		{
 			get
 			{
@@ -23,11 +21,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Width over height; follows the screen until set.</summary>
-		public float aspect
+		/// <summary>Width over height of the screen.</summary>
+		internal float aspect
 		{
-			get { return m_Aspect > 0f ? m_Aspect : (Screen.height > 0 ? (float)Screen.width / Screen.height : 1f); }
-			set { m_Aspect = value; }
+			get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; }
 		}
 
 		float HalfHeightAt(float distance)
@@ -36,7 +33,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Viewport x, y run 0..1 across the screen; z is the distance in front of the camera.</summary>
-		public Vector3 ViewportToWorldPoint(Vector3 position)
+		internal Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			float h = HalfHeightAt(position.z);
 			Vector3 local = new Vector3((position.x * 2f - 1f) * h * aspect, (position.y * 2f - 1f) * h, position.z);
@@ -49,7 +46,7 @@ namespace UnityEngine
 			return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
 		}
 
-		public Ray ScreenPointToRay(Vector3 position)
+		internal Ray ScreenPointToRay(Vector3 position)
 		{
 			if (orthographic)
 				return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)), transform.rotation * Vector3.forward);

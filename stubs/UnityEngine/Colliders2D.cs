@@ -5,11 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>A collider's surface; a body bounces off it by the larger bounciness of the two touching colliders.</summary>
-	public class PhysicsMaterial2D : Object
-	{
-		public float bounciness = 0f;
-	}
+	/// <summary>A collider's surface (no bounciness: a body loses its velocity into it).</summary>
+	public class PhysicsMaterial2D : Object { }
 
 	/// <summary>A collider's shape in world space: a circle, a closed convex polygon, or an open chain of segments.</summary>
 	internal sealed class Shape2D
@@ -25,11 +22,10 @@ namespace UnityEngine
 
 	public abstract class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 		public PhysicsMaterial2D sharedMaterial;
 
 		/// <summary>The Rigidbody2D on this object or the nearest parent, null when the collider is static.</summary>
-		public Rigidbody2D attachedRigidbody
+		internal Rigidbody2D attachedRigidbody
 		{
 			get
 			{
@@ -49,8 +45,8 @@ namespace UnityEngine
 
 		internal abstract Shape2D GetShape();
 
-		/// <summary>Forgets the world shape after a change of size, offset, radius or points.</summary>
-		protected void Invalidate() { m_Shape = null; }
+		/// <summary>Forgets the world shape after a change of size, radius or points.</summary>
+		internal void Invalidate() { m_Shape = null; }
 
 		/// <summary>The world shape, computed again whenever a transform up the parent chain has changed.</summary>
 		internal Shape2D Shape()
@@ -102,37 +98,29 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		Vector2 m_Size = new Vector2(1f, 1f);
-		Vector2 m_Offset;
 
 		public Vector2 size { get { return m_Size; } set { m_Size = value; Invalidate(); } }
-		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; Invalidate(); } }
-		/// <summary>Unity 4 name of offset.</summary>
-		public Vector2 center { get { return offset; } set { offset = value; } }
 
 		internal override Shape2D GetShape()
 		{
 			Vector2 h = size * 0.5f;
 			return Polygon(new Vector2[] {
-				offset + new Vector2(-h.x, -h.y), offset + new Vector2(h.x, -h.y),
-				offset + new Vector2(h.x, h.y), offset + new Vector2(-h.x, h.y) }, true);
+				new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y),
+				new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }, true);
 		}
 	}
 
 	public class CircleCollider2D : Collider2D
 	{
 		float m_Radius = 0.5f;
-		Vector2 m_Offset;
 
 		public float radius { get { return m_Radius; } set { m_Radius = value; Invalidate(); } }
-		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; Invalidate(); } }
-		/// <summary>Unity 4 name of offset.</summary>
-		public Vector2 center { get { return offset; } set { offset = value; } }
 
 		internal override Shape2D GetShape()
 		{
 			Shape2D s = new Shape2D();
 			s.isCircle = true;
-			s.center = transform.TransformPoint(offset);
+			s.center = transform.TransformPoint(Vector3.zero);
 			Vector3 scale = transform.lossyScale;
 			s.radius = radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y));
 			s.min = s.center - new Vector2(s.radius, s.radius);

@@ -7,38 +7,30 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
-		internal enum Wait { Frame, Seconds, FixedUpdate, EndOfFrame, Routine }
+		internal enum Wait { Frame, Seconds, Routine }
 
 		internal static readonly List<Coroutine> running = new List<Coroutine>();
 
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal bool done;
 		Wait wait;
 		float until;
-		int frame, fixedStep;
+		int frame;
 		readonly List<Coroutine> waiters = new List<Coroutine>();
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 			running.Add(this);
 		}
 
@@ -54,10 +46,7 @@ namespace UnityEngine
 				if (!more) { Finish(); return; }
 				object yielded = routine.Current;
 				frame = Time.frameCount;
-				fixedStep = PlayerLoop.fixedStepCount;
 				if (yielded is WaitForSeconds seconds) { wait = Wait.Seconds; until = Time.time + seconds.seconds; }
-				else if (yielded is WaitForFixedUpdate) wait = Wait.FixedUpdate;
-				else if (yielded is WaitForEndOfFrame) wait = Wait.EndOfFrame;
 				else if (yielded is Coroutine || yielded is IEnumerator)
 				{
 					Coroutine child = yielded as Coroutine ?? owner.StartCoroutine((IEnumerator)yielded);
@@ -88,8 +77,8 @@ namespace UnityEngine
 				if (c.owner == (object)owner) c.Stop();
 		}
 
-		// Resumes the coroutines whose wait of the given kind is over.
-		internal static void Run(bool fixedUpdate, bool endOfFrame)
+		// Resumes the coroutines whose wait is over.
+		internal static void Run()
 		{
 			foreach (Coroutine c in running.ToArray())
 			{
@@ -97,10 +86,8 @@ namespace UnityEngine
 				bool ready;
 				switch (c.wait)
 				{
-					case Wait.Frame: ready = !fixedUpdate && !endOfFrame && Time.frameCount > c.frame; break;
-					case Wait.Seconds: ready = !fixedUpdate && !endOfFrame && Time.frameCount > c.frame && Time.time >= c.until; break;
-					case Wait.FixedUpdate: ready = fixedUpdate && PlayerLoop.fixedStepCount > c.fixedStep; break;
-					case Wait.EndOfFrame: ready = endOfFrame; break;
+					case Wait.Frame: ready = Time.frameCount > c.frame; break;
+					case Wait.Seconds: ready = Time.frameCount > c.frame && Time.time >= c.until; break;
 					default: ready = false; break;
 				}
 				if (ready) c.Resume();

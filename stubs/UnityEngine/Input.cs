@@ -1,11 +1,10 @@
 // Stand-in for the UnityEngine scripting API (engine not available): Input, read by the game as in Unity and set by
 // the host (keys, joystick buttons, mouse, raw axes, joystick names). Down/up edges are taken once a frame.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { }
 
 	public struct Touch
 	{
@@ -13,7 +12,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -73,32 +71,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool GetKey(KeyCode key) { return Held(frameKeys, key); }
+		internal static bool GetKey(KeyCode key) { return Held(frameKeys, key); }
 		public static bool GetKeyDown(KeyCode key) { return Held(frameKeys, key) && !Held(previousKeys, key); }
-		public static bool GetKeyUp(KeyCode key) { return !Held(frameKeys, key) && Held(previousKeys, key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-
-		// Unity's key names: "a", "space", "left shift", "joystick button 0", "joystick 1 button 0", ...
-		static KeyCode KeyFromName(string name)
-		{
-			string[] words = name.Split(' ');
-			if (words.Length == 3 && words[0] == "joystick" && words[1] == "button") return KeyCode.JoystickButton0 + int.Parse(words[2]);
-			if (words.Length == 4 && words[0] == "joystick" && words[2] == "button") return KeyCode.Joystick1Button0 + (int.Parse(words[1]) - 1) * 20 + int.Parse(words[3]);
-			if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-			string[] aliases = { "up", "UpArrow", "down", "DownArrow", "left", "LeftArrow", "right", "RightArrow", "enter", "KeypadEnter", "left ctrl", "LeftControl", "right ctrl", "RightControl", "mouse 0", "Mouse0", "mouse 1", "Mouse1", "mouse 2", "Mouse2" };
-			int alias = Array.IndexOf(aliases, name);
-			if (alias >= 0 && alias % 2 == 0) name = aliases[alias + 1];
-			KeyCode key;
-			if (Enum.TryParse(name.Replace(" ", ""), true, out key)) return key;
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
-
-		public static bool anyKey
-		{
-			get { return frameKeys.Count > 0; }
-		}
+		internal static bool GetKeyUp(KeyCode key) { return !Held(frameKeys, key) && Held(previousKeys, key); }
 
 		public static bool anyKeyDown
 		{
@@ -118,7 +93,7 @@ namespace UnityEngine
 
 		// ---- axes ----
 
-		public static float GetAxisRaw(string axisName)
+		internal static float GetAxisRaw(string axisName)
 		{
 			float value;
 			if (axes.TryGetValue(axisName, out value)) return value;
@@ -132,6 +107,6 @@ namespace UnityEngine
 			return (GetKey(positive) || GetKey(positive2) ? 1f : 0f) - (GetKey(negative) || GetKey(negative2) ? 1f : 0f);
 		}
 
-		public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
+		internal static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
 	}
 }

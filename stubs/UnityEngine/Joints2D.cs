@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine scripting API (engine not available): the 2D joints the level select's boxes use
-// (SpringJoint2D). A joint pulls the anchor on its own Rigidbody2D toward connectedAnchor, which is a point on
+// (SpringJoint2D). A joint pulls its own Rigidbody2D's origin toward connectedAnchor, which is a point on
 // connectedBody when one is set and a world point otherwise; Physics2D.Simulate solves the joints on the bodies'
 // velocities each fixed step.
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
 	public abstract class Joint2D : Behaviour
 	{
 		public Rigidbody2D connectedBody;
-		public bool collideConnected;
 
 		internal float accumulated;
 
@@ -18,18 +17,16 @@ namespace UnityEngine
 
 	public abstract class AnchoredJoint2D : Joint2D
 	{
-		public Vector2 anchor;
 		public Vector2 connectedAnchor;
 	}
 
 	public class SpringJoint2D : AnchoredJoint2D
 	{
 		public float distance = 1f;
-		public float dampingRatio = 0f;
 		/// <summary>Oscillations per second; 0 makes the joint rigid.</summary>
 		public float frequency = 10f;
 
-		static float InverseMass(Rigidbody2D body) { return body == null || body.isKinematic ? 0f : 1f / body.mass; }
+		static float InverseMass(Rigidbody2D body) { return body == null ? 0f : 1f / body.mass; }
 
 		/// <summary>A soft distance constraint (as Box2D's): the anchors are pulled toward distance apart.</summary>
 		internal override void SolveVelocity(float dt)
@@ -37,7 +34,7 @@ namespace UnityEngine
 			Rigidbody2D a = body, b = connectedBody;
 			if (a == null) return;
 			Vector2 target = b != null ? (Vector2)b.transform.TransformPoint(connectedAnchor) : connectedAnchor;
-			Vector2 d = (Vector2)transform.TransformPoint(anchor) - target;
+			Vector2 d = (Vector2)transform.TransformPoint(Vector3.zero) - target;
 			float length = d.magnitude;
 			if (length < 1E-06f) return;
 			Vector2 n = d / length;
@@ -50,7 +47,7 @@ namespace UnityEngine
 				float mass = 1f / (invA + invB);
 				float omega = 2f * Mathf.PI * frequency;
 				float k = mass * omega * omega;
-				gamma = dt * (2f * mass * dampingRatio * omega + dt * k);
+				gamma = dt * (dt * k);
 				gamma = gamma != 0f ? 1f / gamma : 0f;
 				bias = stretch * dt * k * gamma;
 			}

@@ -9,13 +9,6 @@ namespace UnityEngine
 			"Player", "Exit", "Enemy", "Trap", "SoundWave", "SingleObject", "", "",
 			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
-		int m_Mask;
-
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask mask = new LayerMask(); mask.m_Mask = intVal; return mask; }
-
 		/// <summary>-1 for an unknown name.</summary>
 		public static int NameToLayer(string layerName)
 		{

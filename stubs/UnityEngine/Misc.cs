@@ -1,7 +1,6 @@
 // Stand-in for the UnityEngine scripting API (engine not available): KeyCode (Unity's names and values),
 // ScriptableObject, TextAsset and ISerializationCallbackReceiver.
 using System;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -80,7 +79,7 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(Type type)
+		internal static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
 			PlayerLoop.SendMessageTo(instance, "Awake");
@@ -98,7 +97,5 @@ namespace UnityEngine
 		public TextAsset(string text) { content = text ?? ""; }
 
 		public string text { get { return content; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
-		public override string ToString() { return content; }
 	}
 }

@@ -7,16 +7,12 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int nextId;
 		internal bool destroyed;
 		internal string objectName = "";
 		readonly int instanceId = ++nextId;
-
-		public HideFlags hideFlags;
 
 		public string name
 		{
@@ -45,12 +41,10 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (IsNull(obj)) return;
-			PlayerLoop.QueueDestroy(obj, Time.time + t);
+			PlayerLoop.QueueDestroy(obj, Time.time);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -58,8 +52,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			PlayerLoop.DestroyNow(obj);
 		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -69,7 +61,7 @@ namespace UnityEngine
 
 		// ---- Find ----
 
-		public static Object FindObjectOfType(Type type)
+		internal static Object FindObjectOfType(Type type)
 		{
 			Object[] found = FindObjectsOfType(type);
 			return found.Length > 0 ? found[0] : null;
@@ -77,7 +69,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static Object[] FindObjectsOfType(Type type)
+		internal static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in PlayerLoop.objects.ToArray())
@@ -90,13 +82,7 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-
 		// ---- Instantiate ----
-
-		public static Object Instantiate(Object original) { return Clone(original, null, null); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
 
@@ -142,7 +128,6 @@ namespace UnityEngine
 			clone.tag = source.tag;
 			clone.layer = source.layer;
 			clone.activeSelfValue = source.activeSelfValue;
-			clone.hideFlags = source.hideFlags;
 			Transform from = source.transform, to = clone.transform;
 			to.parentTransform = parent;
 			if (parent != null) parent.children.Add(to);

@@ -2,7 +2,7 @@
 // tap trigger carry (Collider, BoxCollider, SphereCollider), with Collider.Raycast really hitting them along a Ray.
 namespace UnityEngine
 {
-	public struct Ray
+	internal struct Ray
 	{
 		Vector3 m_Origin, m_Direction;
 
@@ -13,13 +13,10 @@ namespace UnityEngine
 		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 	}
 
-	public struct RaycastHit
+	internal struct RaycastHit
 	{
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public abstract class Collider : Component
@@ -29,15 +26,13 @@ namespace UnityEngine
 		/// <summary>Distance along the ray (direction normalized) to this collider, or false.</summary>
 		internal abstract bool Intersect(Ray ray, out float distance, out Vector3 normal);
 
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		internal bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
 			float t;
 			Vector3 n;
 			if (!enabled || !Intersect(ray, out t, out n) || t > distance) return false;
 			hitInfo.collider = this;
-			hitInfo.point = ray.GetPoint(t);
-			hitInfo.normal = n;
 			hitInfo.distance = t;
 			return true;
 		}
@@ -45,14 +40,13 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
 		{
 			// In the box's local space the ray keeps its parameter, so the hit distance stays in world units.
-			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
-			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			Vector3 h = size * 0.5f;
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			int axis = 0;
@@ -82,12 +76,11 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
 		{
-			Vector3 c = transform.TransformPoint(center);
+			Vector3 c = transform.TransformPoint(Vector3.zero);
 			Vector3 s = transform.lossyScale;
 			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
 			Vector3 m = ray.origin - c;

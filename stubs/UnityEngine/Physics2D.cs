@@ -8,22 +8,16 @@ namespace UnityEngine
 	{
 		public Vector2 point { get; internal set; }
 		public Vector2 normal { get; internal set; }
-		public float distance { get; internal set; }
+		internal float distance { get; set; }
 		public float fraction { get; internal set; }
 		public Collider2D collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = -5;
+		internal const int DefaultRaycastLayers = -5;
 
-		public static Vector2 gravity = new Vector2(0f, -9.81f);
-
-		/// <summary>Back to the engine's default gravity (PlayerLoop.Reset).</summary>
-		internal static void ResetStandIn() { gravity = new Vector2(0f, -9.81f); }
+		static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
 		// ---- queries ----
 
@@ -268,9 +262,8 @@ namespace UnityEngine
 		// ---- simulation ----
 
 		/// <summary>One fixed step: forces and gravity into velocity, drag, the joints, then every body moves by its
-		/// velocity; a non-kinematic one is pushed out of the solid colliders it runs into and loses its velocity into them
-		/// (bouncing back by the materials' bounciness).</summary>
-		public static void Simulate(float dt)
+		/// velocity; a body is pushed out of the colliders it runs into and loses its velocity into them.</summary>
+		internal static void Simulate(float dt)
 		{
 			if (dt <= 0f) return;
 			List<Rigidbody2D> bodies = new List<Rigidbody2D>(PlayerLoop.Active<Rigidbody2D>());
@@ -279,7 +272,6 @@ namespace UnityEngine
 			List<Rigidbody2D> owners = new List<Rigidbody2D>();
 			foreach (Collider2D c in PlayerLoop.Active<Collider2D>())
 			{
-				if (c.isTrigger) continue;
 				colliders.Add(c);
 				owners.Add(c.attachedRigidbody);
 			}
@@ -287,11 +279,8 @@ namespace UnityEngine
 
 			foreach (Rigidbody2D body in bodies)
 			{
-				if (!body.isKinematic)
-				{
-					body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
-					body.velocity *= 1f / (1f + dt * body.drag);
-				}
+				body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+				body.velocity *= 1f / (1f + dt * body.drag);
 				body.force = Vector2.zero;
 			}
 
@@ -303,7 +292,7 @@ namespace UnityEngine
 			foreach (Joint2D joint in joints)
 			{
 				Rigidbody2D a = joint.body;
-				if (!joint.collideConnected && a != null && joint.connectedBody != null)
+				if (a != null && joint.connectedBody != null)
 				{
 					connected.Add((a, joint.connectedBody));
 					connected.Add((joint.connectedBody, a));
@@ -329,7 +318,7 @@ namespace UnityEngine
 
 			Vector3 position = t.position;
 			Vector2 delta = body.velocity * dt;
-			if (body.isKinematic || own.Count == 0)
+			if (own.Count == 0)
 			{
 				t.position = position + (Vector3)delta;
 				return;
@@ -359,11 +348,7 @@ namespace UnityEngine
 							position += (Vector3)(normal * depth);
 							t.position = position;
 							float into = Vector2.Dot(body.velocity, normal);
-							if (into < 0f)
-							{
-								float bounce = Mathf.Max(Bounciness(mine), Bounciness(other));
-								body.velocity -= (1f + bounce) * into * normal;
-							}
+							if (into < 0f) body.velocity -= into * normal;
 							self = mine.Shape();
 							pushed = true;
 						}
@@ -372,7 +357,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		static float Bounciness(Collider2D c) { return c.sharedMaterial != null ? c.sharedMaterial.bounciness : 0f; }
 	}
 }

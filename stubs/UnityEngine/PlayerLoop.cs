@@ -10,17 +10,16 @@ namespace UnityEngine
 {
 	public static class PlayerLoop
 	{
-		public static Action<string> Output = Console.WriteLine;
+		internal static Action<string> Output = Console.WriteLine;
 		public static Func<string, bool> SceneBuilder;
-		public static event Action EarlyUpdate;
-		public static event Action LateTick;
+		internal static event Action EarlyUpdate;
+		internal static event Action LateTick;
 
 		/// <summary>Set by Application.Quit; the host may stop running frames.</summary>
 		public static bool QuitRequested { get; internal set; }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
-		internal static int fixedStepCount;
 		internal static string pendingLevel;
 		static readonly List<Component> deferred = new List<Component>();
 		static readonly HashSet<Component> deferredSet = new HashSet<Component>();
@@ -42,13 +41,6 @@ namespace UnityEngine
 			GameObject prefab = new GameObject(name);
 			prefab.isPrefab = true;
 			return prefab;
-		}
-
-		public static void Build(Action build)
-		{
-			BeginDefer();
-			try { build(); }
-			finally { EndDefer(); }
 		}
 
 		public static void LoadScene(string name)
@@ -92,20 +84,17 @@ namespace UnityEngine
 			RunStarts();
 			while (Time.BeginFixedStep())
 			{
-				fixedStepCount++;
 				Phase(0);
 				try { Physics2D.Simulate(Time.fixedDeltaTime); }
 				catch (Exception e) { Debug.LogException(e); }
-				Coroutine.Run(true, false);
 			}
 			Time.EndFixedSteps();
 			RunStarts();
 			Phase(1);
-			Coroutine.Run(false, false);
+			Coroutine.Run();
 			RunStarts();
 			Phase(2);
 			Raise(LateTick);
-			Coroutine.Run(false, true);
 			ProcessDestroyQueue();
 			if (pendingLevel != null) LoadScene(pendingLevel);
 		}
@@ -127,7 +116,6 @@ namespace UnityEngine
 			activeCache.Clear();
 			Coroutine.running.Clear();
 			pendingLevel = null;
-			fixedStepCount = 0;
 			QuitRequested = false;
 			EarlyUpdate = null;
 			LateTick = null;
@@ -136,7 +124,6 @@ namespace UnityEngine
 			Resources.Reset();
 			Application.Reset();
 			Screen.Reset();
-			Physics2D.ResetStandIn();
 			AudioListener.ResetStandIn();
 			Social.ResetStandIn();
 			GooglePlayGames.PlayGamesPlatform.ResetStandIn();

@@ -3,15 +3,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed = System.Environment.TickCount;
-		static System.Random s_Random = new System.Random(s_Seed);
-
-		/// <summary>Setting the seed restarts the sequence, so equal seeds give equal sequences.</summary>
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Random = new System.Random(value); }
-		}
+		static readonly System.Random s_Random = new System.Random(System.Environment.TickCount);
 
 		/// <summary>0..1, both ends included.</summary>
 		public static float value { get { return (float)(s_Random.Next(0, 16777217) / 16777216.0); } }

@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine scripting API (engine not available): the rendering side (Renderer, MeshRenderer,
-// MeshFilter, Mesh, Material, Shader, Texture, Texture2D). Nothing is drawn; every value set is kept and read back,
+// MeshFilter, Mesh, Material, Shader, Texture2D). Nothing is drawn; every value set is kept and read back,
 // and Texture2D.EncodeToPNG writes a real PNG of its pixels.
 using System;
 using System.IO;
@@ -7,7 +7,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+	public enum MeshTopology { Triangles = 0 }
 
 	public class Renderer : Component
 	{
@@ -15,26 +15,7 @@ namespace UnityEngine
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 
-		Material m_Material;
-		bool m_Instanced;
-
-		public Material sharedMaterial
-		{
-			get { return m_Material; }
-			set { m_Material = value; m_Instanced = false; }
-		}
-
-		/// <summary>This renderer's own copy of the shared material, made on first use (as the engine does).</summary>
-		public Material material
-		{
-			get
-			{
-				if (!m_Instanced && m_Material != null) m_Material = new Material(m_Material);
-				m_Instanced = true;
-				return m_Material;
-			}
-			set { m_Material = value; m_Instanced = true; }
-		}
+		public Material sharedMaterial { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -42,12 +23,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get { if (sharedMesh == null) sharedMesh = new Mesh(); return sharedMesh; }
-			set { sharedMesh = value; }
-		}
 	}
 
 	/// <summary>The arrays are copied in and out, as the engine does.</summary>
@@ -59,8 +34,6 @@ namespace UnityEngine
 		int[] m_Indices = new int[0];
 
 		public Bounds bounds;
-		public MeshTopology topology { get; private set; }
-		public bool isDynamic { get; private set; }
 
 		static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
 
@@ -68,31 +41,13 @@ namespace UnityEngine
 		public Vector2[] uv { get { return Copy(m_Uv); } set { m_Uv = Copy(value); } }
 		public Color32[] colors32 { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
 
-		public Color[] colors
-		{
-			get { return Array.ConvertAll(m_Colors, c => (Color)c); }
-			set { m_Colors = value == null ? new Color32[0] : Array.ConvertAll(value, c => (Color32)c); }
-		}
-
-		public int[] triangles { get { return Copy(m_Indices); } set { SetIndices(value, MeshTopology.Triangles, 0); } }
-
 		/// <summary>One submesh is kept.</summary>
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh)
 		{
 			m_Indices = Copy(indices);
-			this.topology = topology;
 		}
 
-		public void MarkDynamic() { isDynamic = true; }
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Colors = new Color32[0];
-			m_Uv = new Vector2[0];
-			m_Indices = new int[0];
-		}
-
+		public void MarkDynamic() { }
 	}
 
 	public class Shader : Object
@@ -102,31 +57,12 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
-		public Color color = Color.white;
-		public Texture mainTexture;
-
-		public Material(Shader shader) { this.shader = shader; }
-
-		public Material(Material source)
-		{
-			name = source.name;
-			shader = source.shader;
-			color = source.color;
-			mainTexture = source.mainTexture;
-		}
+		public Material(Shader shader) { }
 	}
 
-	public class Texture : Object
+	public class Texture2D : Object
 	{
-		protected int m_Width, m_Height;
-
-		public int width { get { return m_Width; } }
-		public int height { get { return m_Height; } }
-	}
-
-	public class Texture2D : Texture
-	{
+		int m_Width, m_Height;
 		Color32[] m_Pixels;
 
 		public Texture2D(int width, int height)
@@ -141,12 +77,12 @@ namespace UnityEngine
 		public byte[] EncodeToPNG()
 		{
 			MemoryStream raw = new MemoryStream();
-			for (int y = height - 1; y >= 0; y--)
+			for (int y = m_Height - 1; y >= 0; y--)
 			{
 				raw.WriteByte(0);
-				for (int x = 0; x < width; x++)
+				for (int x = 0; x < m_Width; x++)
 				{
-					Color32 c = m_Pixels[y * width + x];
+					Color32 c = m_Pixels[y * m_Width + x];
 					raw.WriteByte(c.r); raw.WriteByte(c.g); raw.WriteByte(c.b); raw.WriteByte(c.a);
 				}
 			}
@@ -156,8 +92,8 @@ namespace UnityEngine
 			MemoryStream png = new MemoryStream();
 			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
 			byte[] header = new byte[13];
-			WriteInt(header, 0, width);
-			WriteInt(header, 4, height);
+			WriteInt(header, 0, m_Width);
+			WriteInt(header, 4, m_Height);
 			header[8] = 8;   // bit depth
 			header[9] = 6;   // colour type RGBA
 			WriteChunk(png, "IHDR", header);

@@ -17,7 +17,7 @@ namespace UnityEngine
 			return assets.TryGetValue(path, out asset) && asset ? asset : null;
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
+		internal static Object Load(string path, Type systemTypeInstance)
 		{
 			Object asset = Load(path);
 			if (asset is GameObject prefab && typeof(Component).IsAssignableFrom(systemTypeInstance)) return prefab.GetComponent(systemTypeInstance);

@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine scripting API (engine not available): Rigidbody2D, moved by Physics2D.Simulate on every
-// fixed step (velocity, forces, mass, drag, gravityScale, isKinematic; it is never turned, so fixedAngle always holds).
+// fixed step (velocity, forces, mass, drag, gravityScale; it is never turned, so fixedAngle always holds).
 namespace UnityEngine
 {
 	public class Rigidbody2D : Component
@@ -8,7 +8,6 @@ namespace UnityEngine
 		public float drag = 0f;
 		public float gravityScale = 1f;
 		public bool fixedAngle;
-		public bool isKinematic;
 
 		float m_Mass = 1f;
 		internal Vector2 force;

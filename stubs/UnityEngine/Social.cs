@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine scripting API (engine not available): Social with its platform interfaces
+// Stand-in for the UnityEngine scripting API (engine not available): Social with its local user and default platform
 // (UnityEngine.SocialPlatforms) and GameCenterPlatform. The default platform stands for a sign-in service that is not
 // there: the local user is not signed in and Authenticate answers false, unless a test's own call to
 // Social.SetSignInSucceeds(true) lets it succeed. Reported achievement progress is recorded.
@@ -10,20 +10,19 @@ namespace UnityEngine
 {
 	public static class Social
 	{
-		static ISocialPlatform s_Active;
+		static Local s_Active;
 		static bool s_SignInSucceeds;
 
-		/// <summary>Achievement id to the last percentage reported (0..100), by any platform.</summary>
-		public static readonly Dictionary<string, double> ReportedProgress = new Dictionary<string, double>();
-		public static int AchievementsUIShown;
-		public static int LeaderboardUIShown;
+		/// <summary>Achievement id to the last percentage reported (0..100).</summary>
+		internal static readonly Dictionary<string, double> ReportedProgress = new Dictionary<string, double>();
+		internal static int AchievementsUIShown;
 
 		/// <summary>Stand-in setter (tests): whether the next sign-in attempts succeed. False by default.</summary>
 		public static void SetSignInSucceeds(bool succeeds) { s_SignInSucceeds = succeeds; }
-		public static bool SignInSucceeds { get { return s_SignInSucceeds; } }
+		internal static bool SignInSucceeds { get { return s_SignInSucceeds; } }
 
 		/// <summary>Stand-in: signs the default platform's local user out.</summary>
-		public static void SignOut() { Local.user.authenticated = false; }
+		internal static void SignOut() { Local.user.authenticated = false; }
 
 		/// <summary>Back to not signed in, nothing reported, the default platform (PlayerLoop.Reset).</summary>
 		internal static void ResetStandIn()
@@ -33,13 +32,11 @@ namespace UnityEngine
 			Local.user.authenticated = false;
 			ReportedProgress.Clear();
 			AchievementsUIShown = 0;
-			LeaderboardUIShown = 0;
 		}
 
-		public static ISocialPlatform Active
+		static Local Active
 		{
 			get { if (s_Active == null) s_Active = new Local(); return s_Active; }
-			set { s_Active = value; }
 		}
 
 		public static ILocalUser localUser { get { return Active.localUser; } }
@@ -50,7 +47,6 @@ namespace UnityEngine
 		}
 
 		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
-		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
 	}
 }
 
@@ -58,29 +54,16 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		string userName { get; }
-		string id { get; }
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
-	public interface ISocialPlatform
-	{
-		ILocalUser localUser { get; }
-		void Authenticate(ILocalUser user, Action<bool> callback);
-		void ReportProgress(string achievementID, double progress, Action<bool> callback);
-		void ShowAchievementsUI();
-		void ShowLeaderboardUI();
-	}
-
 	/// <summary>The default platform: records what is reported; sign-in follows Social.SignInSucceeds.</summary>
-	public class Local : ISocialPlatform
+	internal class Local
 	{
 		internal class User : ILocalUser
 		{
 			public bool authenticated { get; set; }
-			public string userName { get { return authenticated ? "Player" : ""; } }
-			public string id { get { return authenticated ? "1000" : "0"; } }
 
 			public void Authenticate(Action<bool> callback)
 			{
@@ -91,27 +74,22 @@ namespace UnityEngine.SocialPlatforms
 
 		internal static readonly User user = new User();
 
-		public ILocalUser localUser { get { return user; } }
+		internal ILocalUser localUser { get { return user; } }
 
-		public void Authenticate(ILocalUser user, Action<bool> callback) { user.Authenticate(callback); }
-
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		internal void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Social.ReportedProgress[achievementID] = progress;
 			if (callback != null) callback(user.authenticated);
 		}
 
-		public void ShowAchievementsUI() { Social.AchievementsUIShown++; }
-		public void ShowLeaderboardUI() { Social.LeaderboardUIShown++; }
+		internal void ShowAchievementsUI() { Social.AchievementsUIShown++; }
 	}
 }
 
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
-	public class GameCenterPlatform : Local
+	public class GameCenterPlatform
 	{
-		public static bool DefaultAchievementCompletionBanner;
-
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { DefaultAchievementCompletionBanner = value; }
+		public static void ShowDefaultAchievementCompletionBanner(bool value) { }
 	}
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float maximumDeltaTime = 1f / 3f;
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
 		public static float time { get { return inFixedStep ? (float)fixedGameTime : (float)gameTime; } }

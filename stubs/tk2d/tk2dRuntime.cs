@@ -5,9 +5,7 @@ namespace tk2dRuntime
 {
 	public interface IRenderable
 	{
-		Color color { get; set; }
 		float Alpha { get; set; }
-		Vector3 scale { get; set; }
 	}
 
 	// The colour, alpha and scale that a sprite and a text mesh both hold.

@@ -4,7 +4,6 @@ using UnityEngine;
 public class tk2dTextMesh : tk2dRuntime.Renderable
 {
 	[SerializeField] string _text = "";
-	public tk2dFontData font;
 	bool live;
 	string shownText;
 

@@ -7,14 +7,14 @@ using UnityEngine;
 public class tk2dUICamera : MonoBehaviour
 {
 	public int raycastLayerMask = -1;
-	public bool inputEnabled = true;
+	internal bool inputEnabled = true;
 
 	void Awake()
 	{
 		tk2dUIManager.Ensure();
 	}
 
-	public bool Covers(tk2dUIItem item)
+	internal bool Covers(tk2dUIItem item)
 	{
 		return (raycastLayerMask & (1 << item.gameObject.layer)) != 0;
 	}
@@ -35,19 +35,10 @@ public class tk2dUIItem : MonoBehaviour
 	public event Action OnDown;
 	public event Action OnUp;
 	public event Action OnClick;
-	public event Action<tk2dUIItem> OnClickUIItem;
 
 	public GameObject sendMessageTarget;
-	public string SendMessageOnDownMethodName = "";
-	public string SendMessageOnUpMethodName = "";
 	public string SendMessageOnClickMethodName = "";
 	public bool isHoverEnabled = true;
-	bool isPressed;
-
-	public bool IsPressed
-	{
-		get { return isPressed; }
-	}
 
 	void Awake()
 	{
@@ -56,7 +47,7 @@ public class tk2dUIItem : MonoBehaviour
 
 	// Input reaches the item when it and its collider (if any) are enabled on an active object and a live
 	// tk2dUICamera that covers its layer has input enabled (or no such camera exists).
-	public bool InputEnabled
+	internal bool InputEnabled
 	{
 		get
 		{
@@ -73,22 +64,17 @@ public class tk2dUIItem : MonoBehaviour
 		}
 	}
 
-	public void Press()
+	internal void Press()
 	{
-		isPressed = true;
 		if (OnDown != null) OnDown();
-		Send(SendMessageOnDownMethodName);
 	}
 
 	// The pointer went up; a click when it went up over the item.
-	public void Release(bool click)
+	internal void Release(bool click)
 	{
-		isPressed = false;
 		if (OnUp != null) OnUp();
-		Send(SendMessageOnUpMethodName);
 		if (!click) return;
 		if (OnClick != null) OnClick();
-		if (OnClickUIItem != null) OnClickUIItem(this);
 		Send(SendMessageOnClickMethodName);
 	}
 
@@ -124,15 +110,6 @@ public class tk2dUIManager : MonoBehaviour
 {
 	static tk2dUIManager instance;
 	tk2dUIItem pressedItem;
-
-	public static tk2dUIManager Instance
-	{
-		get
-		{
-			Ensure();
-			return instance;
-		}
-	}
 
 	// Made on first use: a hidden object kept across scene loads.
 	internal static void Ensure()
@@ -172,7 +149,7 @@ public class tk2dUIManager : MonoBehaviour
 
 	// The nearest item taking input whose collider a ray from the screen point hits, cast through the item's
 	// UI cameras (or the main camera when no UI camera covers it).
-	public tk2dUIItem ItemAt(Vector3 screenPosition)
+	internal tk2dUIItem ItemAt(Vector3 screenPosition)
 	{
 		tk2dUIItem best = null;
 		float bestDistance = float.MaxValue;
