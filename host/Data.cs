@@ -65,7 +65,6 @@ namespace Host
 			string controllerName = Text(entry, "controller") ?? "BaseLevelController";
 			GameObject prefab = PlayerLoop.NewPrefab("Level " + data);
 			BaseLevelController level = (BaseLevelController)prefab.AddComponent(typeof(BaseLevelController).Assembly.GetType(controllerName));
-			if (prefab.GetComponent<LevelInfoUtil>() == null) prefab.AddComponent<LevelInfoUtil>();
 			level.levelData = LevelData(data);
 			level.levelIntroText = Text(entry, "intro");
 			level.levelType = Text(entry, "levelType") == "Web" ? BaseLevelController.LevelType.Web : BaseLevelController.LevelType.DarkWorld;

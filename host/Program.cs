@@ -53,7 +53,6 @@ namespace Host
 
 		/// <summary>Simulated seconds since Start (unscaled).</summary>
 		public static float Now { get; private set; }
-		public static Options Options { get; private set; }
 
 		static List<KeyValuePair<float, string>> script = new List<KeyValuePair<float, string>>();
 		static List<KeyCode> releaseAfterFrame = new List<KeyCode>();
@@ -61,7 +60,6 @@ namespace Host
 
 		public static void Start(Options options)
 		{
-			Options = options;
 			Now = 0f;
 			nextStatus = 1f;
 			script.Clear();
