@@ -31,10 +31,10 @@ namespace Tests
 			return UserProfileWrapper.Unwrap(File.ReadAllBytes(Path.Combine(h.Options.Save, GameModel.PROFILE_FILENAME))).Replace(" ", "");
 		}
 
-		/// <summary>The playing (or paused) audio sources of a clip.</summary>
+		/// <summary>The playing (or paused) audio sources of a clip that can be heard (volume above 0).</summary>
 		static AudioSource[] Sources(string clip)
 		{
-			return Object.FindObjectsOfType<AudioSource>().Where(s => s.clip != null && s.clip.name == clip && s.time > 0f).ToArray();
+			return Object.FindObjectsOfType<AudioSource>().Where(s => s.clip != null && s.clip.name == clip && s.time > 0f && s.volume > 0f).ToArray();
 		}
 
 		static int Count(Harness h, string text) { return h.Find(text).Count; }
@@ -249,6 +249,7 @@ namespace Tests
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(G.pauseMenu.activeSelf);
 			Assert.Equal(16f, PlayerAt.x, 1);
+			Assert.NotEmpty(Sources("moving_object"));
 			Assert.All(Sources("moving_object"), s => Assert.False(s.isPlaying));
 			Assert.True(SoundKit.instance.backgroundSound.audioSource.volume < 0.5f);
 			h.Run(1);
