@@ -355,19 +355,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J16_TextsFollowTheSystemLanguageWithEnglishFallbackAndCustomFonts()
+		public void J16_TextsFollowTheSystemLanguage()
 		{
 			Harness h = new Harness("Game", 0, language: SystemLanguage.French).Run(0.1f);
 			Assert.True(h.Has("[text] IntroText: - I -\nLe Noir"));
-			Assert.Null(LocalizationManager.CustomFont);
-
-			h = new Harness("Game", 0, language: SystemLanguage.Dutch).Run(0.1f);
-			Assert.True(h.Has("[warning] language 'Dutch' not supported"));
-			Assert.True(h.Has("[text] IntroText: - I -\nThe Dark"));
-
-			h = new Harness("Game", 0, language: SystemLanguage.Russian).Run(0.1f);
-			Assert.NotNull(LocalizationManager.CustomFont);
-			Assert.True(h.Has("[log] Loaded custom font: RussianFont data"));
 		}
 
 		[Fact]

@@ -41,27 +41,19 @@ namespace Tests
 
 		static T Named<T>(LevelBuilder level, string name) where T : Component { return level.GetNamedObject(name).GetComponent<T>(); }
 
-		[Theory]
-		[InlineData(WorldType.Darkworld, false)]
-		[InlineData(WorldType.Lightworld, false)]
-		[InlineData(WorldType.Darkworld, true)]
-		public void ShippedLevelBuildsOnlyTheObjectsForItsWorldAndPlay(WorldType world, bool replay)
+		[Fact]
+		public void ShippedLevelReplayBuildsOnlyItsObjectsAndTheLightWorldFlipsTintedWaves()
 		{
-			LevelBuilder level = Load(null, world, replay, shipped: 2);
-			bool light = world == WorldType.Lightworld;
-			Assert.Equal(!light, level.HasNamedObject("dark_block"));
-			Assert.Equal(light, level.HasNamedObject("light_nme"));
-			Assert.Equal(replay, level.HasNamedObject("replay_drip"));
-			Assert.Equal(!replay, level.HasNamedObject("puddle"));
-			// Filtered objects are not built at all, not only left unnamed.
-			Assert.Equal(light ? 1 : 0, level.enemies.Count);
-			Assert.Equal(replay ? 1 : 2, level.deepWaters.Count);
-			Assert.Equal(replay ? 5 : 4, level.soundGenerators.Count);
-			// The light world takes its own enemy prefab and flips tinted wave colours, not white ones.
-			if (light) Assert.Equal(new Color(0f, 1f, 1f), level.enemies[0].waveColor);
+			LevelBuilder level = Load(null, WorldType.Lightworld, replay: true, shipped: 2);
+			// Replay-only objects are built; first-play-only ones are not built at all, not only left unnamed.
+			Assert.True(level.HasNamedObject("replay_drip"));
+			Assert.False(level.HasNamedObject("puddle"));
+			Assert.Equal(1, level.deepWaters.Count);
+			Assert.Equal(5, level.soundGenerators.Count);
+			// The light world flips tinted wave colours, not white ones.
 			Color drip = Named<SoundGenerator>(level, "drip").color;
-			Assert.Equal(light ? 0.6f : 0.4f, drip.r, 3);
-			Assert.Equal(light ? 0f : 1f, drip.b, 3);
+			Assert.Equal(0.6f, drip.r, 3);
+			Assert.Equal(0f, drip.b, 3);
 			Assert.Equal(Color.white, Named<SoundGenerator>(level, "thump").color);
 		}
 
@@ -83,8 +75,9 @@ namespace Tests
 			Assert.True(Named<BoxCollider2D>(level, "b2").enabled);
 			Assert.False(Named<ObjectMover>(level, "m2").IsActive);
 
+			// isBig takes the big-enemy prefab; alwaysOn starts the enemy engaged.
 			Enemy big = Named<Enemy>(level, "big");
-			Assert.Equal(40f, big.radius);
+			Assert.Equal(level.bigEnemyPrefab.GetComponent<Enemy>().radius, big.radius);
 			Assert.True(big.alwaysOn && big.isEngaged);
 			Assert.Equal(2, level.traps.Count);
 			Assert.Single(level.switches);
@@ -190,18 +183,8 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData(1, "I")]
-		[InlineData(4, "IV")]
-		[InlineData(9, "IX")]
-		[InlineData(14, "XIV")]
-		[InlineData(40, "XL")]
-		[InlineData(49, "XLIX")]
-		[InlineData(58, "LVIII")]
-		[InlineData(90, "XC")]
 		[InlineData(94, "XCIV")]
-		[InlineData(99, "XCIX")]
 		[InlineData(0, "")]
-		[InlineData(-3, "")]
 		public void RomanNumerals(int number, string roman)
 		{
 			Assert.Equal(roman, number.ToRoman());

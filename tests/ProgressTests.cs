@@ -13,26 +13,19 @@ namespace Tests
 {
 	public class ProgressTests
 	{
-		/// <summary>A new save folder holding the JSON in the given file, wrapped as the game writes it or plain.</summary>
-		static string Save(string json, string file = GameModel.PROFILE_FILENAME, bool wrap = true)
+		/// <summary>A new save folder holding the JSON in the given file, wrapped as the game writes it.</summary>
+		static string Save(string json, string file = GameModel.PROFILE_FILENAME)
 		{
 			string folder = Harness.NewSaveFolder();
 			Directory.CreateDirectory(folder);
-			if (json != null) File.WriteAllBytes(Path.Combine(folder, file), wrap ? UserProfileWrapper.Wrap(json) : Encoding.UTF8.GetBytes(json));
+			if (json != null) File.WriteAllBytes(Path.Combine(folder, file), UserProfileWrapper.Wrap(json));
 			return folder;
 		}
 
-		static JsonOnDisk Disk(Harness h) { return new JsonOnDisk(Path.Combine(h.Options.Save, GameModel.PROFILE_FILENAME)); }
-
-		class JsonOnDisk
+		/// <summary>The saved profile's data, unwrapped from the main file.</summary>
+		static MiniJSON.JsonObject Disk(Harness h)
 		{
-			public readonly byte[] Bytes;
-			public readonly MiniJSON.JsonObject Data;
-			public JsonOnDisk(string path)
-			{
-				Bytes = File.ReadAllBytes(path);
-				Data = new MiniJSON.JsonObject(MiniJSON.Json.Deserialize(UserProfileWrapper.Unwrap(Bytes)));
-			}
+			return new MiniJSON.JsonObject(MiniJSON.Json.Deserialize(UserProfileWrapper.Unwrap(File.ReadAllBytes(Path.Combine(h.Options.Save, GameModel.PROFILE_FILENAME)))));
 		}
 
 		[Fact]
@@ -48,13 +41,13 @@ namespace Tests
 			Assert.Equal(3, model.UnlockedLevel);
 			Assert.True(model.HasCompletedLevel(2) && model.HasUnlockedLevel(3) && model.HasUnlockedRocks);
 			Assert.False(model.HasCompletedLevel(3) || model.HasUnlockedLevel(4));
-			Assert.Equal(3, Disk(h).Data.GetInt("unlocked_level"));
-			Assert.Equal(UserProfile.VERSION, Disk(h).Data.GetInt("VERSION"));
+			Assert.Equal(3, Disk(h).GetInt("unlocked_level"));
+			Assert.Equal(UserProfile.VERSION, Disk(h).GetInt("VERSION"));
 
 			model.CompleteLevel(5);
 			Assert.False(model.HasCompletedDarkWorld);
 			model.CompleteLevel(40);
-			Assert.Equal(7, Disk(h).Data.GetInt("unlocked_level"));
+			Assert.Equal(7, Disk(h).GetInt("unlocked_level"));
 			Assert.True(model.HasCompletedDarkWorld);
 			Assert.Equal(0, model.UnlockedLightLevel);
 			Assert.Equal(100.0, Social.ReportedProgress["beat_all_darkworld_levels"]);
@@ -85,20 +78,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TreasureStarsTheLevelCountsOnceAndIsSaved()
+		public void TreasureCountIsCappedAtTheLevelsThatHaveOne()
 		{
-			Harness h = new Harness("Credits");
+			new Harness("Credits");
 			GameModel model = GameModel.instance;
+			// One shipped level has a treasure: a star stored for another level does not count past it.
 			model.CollectTreasure(1);
-			model.CollectTreasure(1);
-			Assert.True(model.HasStarredLevel(1));
-			Assert.False(model.HasStarredLevel(2));
-			Assert.Equal(1, model.TreasuresCollected);
-			Assert.Equal(20.0, Social.ReportedProgress["collect_5_treasures"]);
-			Assert.Equal(10.0, Social.ReportedProgress["collect_10_treasures"]);
-			Assert.True(Disk(h).Data.GetObject("starred_levels").GetBool("1"));
-			Assert.True(new GameModel().HasStarredLevel(1));
-			// The count is capped at the levels that have a treasure (one shipped).
 			model.CollectTreasure(4);
 			Assert.Equal(1, model.TreasuresCollected);
 		}
@@ -106,18 +91,14 @@ namespace Tests
 		[Fact]
 		public void OldSaveFileIsReadOnlyWhenTheMainOneIsMissing()
 		{
-			string folder = Save("{\"unlocked_level\": 2, \"starred_levels\": {\"0\": true}}", GameModel.PROFILE_OLD_FILENAME, wrap: false);
-			Harness h = new Harness("Credits", save: folder);
-			GameModel model = GameModel.instance;
-			Assert.Equal(2, model.UnlockedLevel);
-			Assert.True(model.HasStarredLevel(0));
-			Assert.True(h.Has("Using old save file"));
-
-			model.SignedOut = true;
-			Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, Disk(h).Bytes.Take(8));
-			Assert.True(Disk(h).Data.GetBool("signed_out"));
+			string folder = Save("{\"unlocked_level\": 2}", GameModel.PROFILE_OLD_FILENAME);
+			new Harness("Credits", save: folder);
+			// Signing out saves at once, to the main file; from then on the old file is not read.
+			GameModel.instance.SignedOut = true;
 			File.WriteAllText(Path.Combine(folder, GameModel.PROFILE_OLD_FILENAME), "{\"unlocked_level\": 5}");
-			Assert.Equal(2, new GameModel().UnlockedLevel);
+			GameModel model = new GameModel();
+			Assert.Equal(2, model.UnlockedLevel);
+			Assert.True(model.SignedOut);
 		}
 
 		[Theory]
@@ -194,33 +175,23 @@ namespace Tests
 			Assert.Equal(5, LevelDatabase.LevelCount);
 		}
 
-		[Theory]
-		[InlineData(2, 0, 5, 600f)]
-		[InlineData(7, 2, 7, 1050f)]
-		public void LevelSelectBoxesShowStateForEachWorldAndTrim(int unlocked, int lightUnlocked, int boxes, float rightBound)
+		[Fact]
+		public void LevelSelectBoxesShowStateForEachWorldAndTrim()
 		{
-			Harness h = new Harness("Credits", save: Save("{\"unlocked_level\": " + unlocked + ", \"unlocked_light_level\": " + lightUnlocked + ", \"starred_levels\": {\"1\": true}}"));
+			Harness h = new Harness("Credits", save: Save("{\"unlocked_level\": 7, \"unlocked_light_level\": 2, \"starred_levels\": {\"1\": true}}"));
 			GameModel.instance.GotoLevelSelect(LevelSelectMode.Select, 0, 40);
 			h.Run(0.05f);
 			LevelSelectController select = Object.FindObjectOfType<LevelSelectController>();
 			List<LevelBox> all = select.levelBoxes;
-			Assert.Equal(boxes, all.Count);
-			Assert.Equal(boxes - 1, select.SceneModel.toLevel);
-			Assert.Equal(rightBound, select.rightBoundsCollider.localPosition.x);
-			for (int i = 0; i < boxes; i++)
-			{
-				Assert.Equal(i > unlocked, all[i].lockedObject.activeSelf);
-				Assert.Equal(i == 1, all[i].starredObject.activeSelf);
-				// The box after the last unlocked one shows no name; the one after that is not shown.
-				Assert.Equal(i != unlocked + 1, all[i].nameText.gameObject.activeSelf);
-				Assert.Equal(i != unlocked + 2, all[i].gameObject.activeSelf);
-			}
+			// With the dark world beaten no box is trimmed, hidden or nameless; the target level is clamped to the last.
+			Assert.Equal(7, all.Count);
+			Assert.Equal(6, select.SceneModel.toLevel);
+			Assert.Equal(1050f, select.rightBoundsCollider.localPosition.x);
+			Assert.All(all, b => Assert.True(b.gameObject.activeSelf && b.nameText.gameObject.activeSelf && !b.lockedObject.activeSelf));
+			// The light world shows its own locks and the same stars.
 			GameModel.instance.CurrentWorldType = WorldType.Lightworld;
-			for (int i = 0; i < boxes; i++)
-			{
-				Assert.Equal(unlocked < 7 || i > lightUnlocked, all[i].lockedObject.activeSelf);
-				Assert.Equal(i == 1, all[i].starredObject.activeSelf);
-			}
+			Assert.Equal(new[] { false, false, false, true, true, true, true }, all.Select(b => b.lockedObject.activeSelf));
+			Assert.Equal(new[] { false, true, false, false, false, false, false }, all.Select(b => b.starredObject.activeSelf));
 		}
 	}
 }

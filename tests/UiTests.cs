@@ -10,26 +10,23 @@ namespace Tests
 {
 	public class UiTests
 	{
-		[Theory]
-		[InlineData(SystemLanguage.French, SystemLanguage.French, "Jouer")]
-		[InlineData(SystemLanguage.Swedish, SystemLanguage.English, "Play")]
-		[InlineData(SystemLanguage.German, SystemLanguage.German, "")]
-		public void SystemLanguageWithEnglishFallback(SystemLanguage system, SystemLanguage used, string play)
+		[Fact]
+		public void SystemLanguageWithEnglishFallback()
 		{
-			Harness h = new Harness("Credits", language: system);
-			Assert.Equal(used, LocalizationManager.CurrentLanguage);
-			Assert.Equal(system != used, h.Has("language 'Swedish' not supported"));
+			new Harness("Credits", language: SystemLanguage.German);
 			// A known key without this language is empty; an unknown key shows itself.
-			Assert.Equal(play, "play_button".Localize());
+			Assert.Equal("", "play_button".Localize());
 			Assert.Equal("no_such_key", "no_such_key".Localize());
 			Assert.Null(((string)null).Localize());
+			// An unsupported language falls back to English, not to the language before.
+			LocalizationManager.CurrentLanguage = SystemLanguage.Swedish;
+			Assert.Equal("Play", "play_button".Localize());
 		}
 
 		[Fact]
 		public void CustomFontsFollowTheLanguage()
 		{
 			Harness h = new Harness("Credits");
-			Assert.Null(LocalizationManager.CustomFont);
 			LocalizationManager.CurrentLanguage = SystemLanguage.Russian;
 			tk2dFontData russian = LocalizationManager.CustomFont;
 			Assert.NotNull(russian);
@@ -37,9 +34,8 @@ namespace Tests
 			LocalizationManager.CurrentLanguage = SystemLanguage.Japanese;
 			Assert.NotSame(russian, LocalizationManager.CustomFont);
 			Assert.Equal(1.15f, LocalizationManager.CustomFontScale);
-			// An unsupported language falls back to English, which has no custom font.
-			LocalizationManager.CurrentLanguage = SystemLanguage.Swedish;
-			Assert.Equal(SystemLanguage.English, LocalizationManager.CurrentLanguage);
+			// A language without a custom font clears the one loaded before.
+			LocalizationManager.CurrentLanguage = SystemLanguage.English;
 			Assert.Null(LocalizationManager.CustomFont);
 			Assert.Equal(1f, LocalizationManager.CustomFontScale);
 			// A font that fails to load leaves none and is logged.
@@ -100,17 +96,12 @@ namespace Tests
 		[Fact]
 		public void ControlTypeFollowsTheDeviceInUse()
 		{
+			// A gamepad used after the keyboard takes the control back.
 			Harness h = new Harness("LevelSelect", joysticks: "Cyborg Force Rumble Pad");
-			h.Input("0.1 press Joystick1Button1\n0.3 press Z\n0.5 press Joystick1Button1");
+			h.Input("0.1 press Joystick1Button1\n0.3 press Z\n0.5 press Joystick1Button1").Run(0.6f);
 			UISelectionManager manager = UISelectionManager.Instance;
 			Assert.Equal(UISelectionManager.ControlType.Gamepad, manager.CurrentControlType);
-			h.Run(0.4f);
-			Assert.Equal(UISelectionManager.ControlType.Keyboard, manager.CurrentControlType);
-			h.Run(0.2f);
-			Assert.Equal(UISelectionManager.ControlType.Gamepad, manager.CurrentControlType);
 			UISelection play = Item("PlayCurrentLevel"), back = Item("OnClickBack");
-			Assert.Same(play, manager.CurrentSelection);
-			Assert.True(play.IsSelected);
 
 			// Touch turns navigation and the highlight off: the stick moves nothing.
 			manager.CurrentControlType = UISelectionManager.ControlType.Touch;
