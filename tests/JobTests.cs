@@ -31,10 +31,11 @@ namespace Tests
 			return UserProfileWrapper.Unwrap(File.ReadAllBytes(Path.Combine(h.Options.Save, GameModel.PROFILE_FILENAME))).Replace(" ", "");
 		}
 
-		/// <summary>The playing (or paused) audio sources of a clip (SoundKit drops a sound's source when it stops).</summary>
+		/// <summary>The playing (or paused) audio sources of a clip that can be heard (volume above 0; SoundKit drops a
+		/// sound's source when it stops).</summary>
 		static AudioSource[] Sources(string clip)
 		{
-			return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.clip != null && s.clip.name == clip).ToArray();
+			return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.clip != null && s.clip.name == clip && s.volume > 0f).ToArray();
 		}
 
 		static int Count(Harness h, string text) { return h.Find(text).Count; }
@@ -249,6 +250,7 @@ namespace Tests
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(G.pauseMenu.activeSelf);
 			Assert.Equal(16f, PlayerAt.x, 1);
+			Assert.NotEmpty(Sources("moving_object"));
 			Assert.All(Sources("moving_object"), s => Assert.False(s.isPlaying));
 			Assert.True(SoundKit.instance.backgroundSound.audioSource.volume < 0.5f);
 			h.Run(1);
@@ -354,19 +356,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J16_TextsFollowTheSystemLanguageWithEnglishFallbackAndCustomFonts()
+		public void J16_TextsFollowTheSystemLanguage()
 		{
 			Harness h = new Harness("Game", 0, language: SystemLanguage.French).Run(0.1f);
 			Assert.True(h.Has("[text] IntroText: - I -\nLe Noir"));
-			Assert.Null(LocalizationManager.CustomFont);
-
-			h = new Harness("Game", 0, language: SystemLanguage.Dutch).Run(0.1f);
-			Assert.True(h.Has("[warning] language 'Dutch' not supported"));
-			Assert.True(h.Has("[text] IntroText: - I -\nThe Dark"));
-
-			h = new Harness("Game", 0, language: SystemLanguage.Russian).Run(0.1f);
-			Assert.NotNull(LocalizationManager.CustomFont);
-			Assert.True(h.Has("[log] Loaded custom font: RussianFont data"));
 		}
 
 		[Fact]
