@@ -45,14 +45,14 @@ namespace Tests
 		[Fact]
 		public void J01_TitleSkipsSplashesDrawsLettersAndPlayGoesToLevelOneOrLevelSelect()
 		{
-			const string input = "1 click SkipSplashScreen\n2 click SkipSplashScreen\n6.5 click Play";
+			const string input = "0.8 click Play\n1 press Return\n2 click SkipSplashScreen\n6.5 click Play";
 			Harness h = new Harness("Title").Input(input).Run(6.4f);
 			Assert.True(h.Has("[log] GPGS authenticating"));
 			Assert.True(Count(h, "[sound] start title_letter") >= 4);
 			Assert.Contains(h.Status, l => l.Contains("scene=Title") && !l.Contains("lines=0"));
 			Assert.True(Object.FindObjectOfType<TitleController>().versionText.color.a > 0f);
 			h.Run(3.1f);
-			Assert.False(h.Has("[host] click"));
+			Assert.Equal("[host] click Play: no such button", Assert.Single(h.Find("[host] click")));
 			Assert.True(h.Has("[text] IntroText: - I -\nThe Dark"));
 
 			h = new Harness("Title", save: SaveWith("{\"unlocked_level\": 7, \"unlocked_light_level\": 2}")).Input(input).Run(9.5f);
@@ -197,7 +197,15 @@ namespace Tests
 		[Fact]
 		public void J09_LevelObjectsRespondOnTheWayThroughEchoes()
 		{
-			Harness h = new Harness("Game", 2).Input(SkipIntro + "1.5 down D\n16.8 up D\n16.8 down S\n17.6 up S\n17.8 down Space\n19 up Space\n20 down D").Run(16.8f);
+			Harness h = new Harness("Game", 2).Input(SkipIntro + "1.5 down D\n16.8 up D\n16.8 down S\n17.6 up S\n17.8 down Space\n19 up Space\n20 down D").Run(14.3f);
+			float shake = 0f;
+			for (int i = 0; i < 20; i++)
+			{
+				h.Run(0.05f);
+				shake = Mathf.Max(shake, Mathf.Abs(G.gameCamera.transform.position.y - PlayerAt.y));
+			}
+			Assert.True(shake > 0.2f);
+			h.Run(1.5f);
 			Assert.True(h.Has("[sound] start step_gravel"));
 			Assert.True(h.Has("[sound] start switch_metal"));
 			Assert.True(h.Has("[sound] start thump"));
