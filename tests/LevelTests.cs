@@ -48,7 +48,7 @@ namespace Tests
 			// Replay-only objects are built; first-play-only ones are not built at all, not only left unnamed.
 			Assert.True(level.HasNamedObject("replay_drip"));
 			Assert.False(level.HasNamedObject("puddle"));
-			Assert.Equal(1, level.deepWaters.Count);
+			Assert.Single(level.deepWaters);
 			Assert.Equal(5, level.soundGenerators.Count);
 			// The light world flips tinted wave colours, not white ones.
 			Color drip = Named<SoundGenerator>(level, "drip").color;
