@@ -37,10 +37,11 @@ public class BigGuyEncounterLevelController : BaseLevelController
 	}
 	
 	/// <summary>
-	/// Fires on each trigger entry, starting another sequence each time.
+	/// Fires on the first trigger entry only, so one sequence runs.
 	/// </summary>
 	void HandleOnEnterTrigger (ScriptTrigger obj)
 	{
+		 obj.OnEnterTrigger -= HandleOnEnterTrigger;
 		 this.nme.WakeUpAnim(2.0f);
 		 this.nme.IsActive = true;
 		 // Runs on the enemy, so it stops if the enemy object is disabled or destroyed.

@@ -87,6 +87,9 @@ public class CreditsController : MonoBehaviour {
 	}
 	
 	public void OnClickBack() {
+		// The scroll sequence would set the sped-up timeScale again before the next scene loads.
+		StopAllCoroutines();
+		Time.timeScale = 1f;
 		ExitNormal();
 	}
 	

@@ -440,13 +440,9 @@ public static class Extensions
 		return items;
 	}
 	
-	/// <summary>
-	/// Every node is always activated whatever value is passed in, because SetActive is called with
-	/// true.
-	/// </summary>
 	public static void SetActiveRecursive(this GameObject gameObject, bool value)
 	{
-		gameObject.SetActive(true);
+		gameObject.SetActive(value);
 		foreach (Transform xform in gameObject.transform)
 		{
 			SetActiveRecursive(xform.gameObject,value);

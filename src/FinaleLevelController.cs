@@ -55,6 +55,7 @@ public class FinaleLevelController : BaseLevelController
 	
 	private void HandleBigGuyWake (ScriptTrigger obj)
 	{
+		obj.OnEnterTrigger -= this.HandleBigGuyWake;
 		this.enemyBig.WakeUpAnim(2.0f);
 		this.enemyBig.IsActive = true;
 	}
@@ -125,6 +126,7 @@ public class FinaleLevelController : BaseLevelController
 	
 	void OnSwitch(ScriptTrigger trigger)
 	{
+		trigger.OnEnterTrigger -= this.OnSwitch;
 		StartCoroutine(LightSequence());
 	}
 	
@@ -164,6 +166,7 @@ public class FinaleLevelController : BaseLevelController
 	
 	void OnEnd(ScriptTrigger trigger)
 	{
+		trigger.OnEnterTrigger -= this.OnEnd;
 		StartCoroutine(EndSequence());
 	}
 	

@@ -27,9 +27,10 @@ public class GridMazeLevelController : BaseLevelController
 	
 	void HandleOnEnterTrigger (ScriptTrigger obj)
 	{
+		 obj.OnEnterTrigger -= HandleOnEnterTrigger;
 		 this.nme.WakeUpAnim(2.0f);
 		 this.nme.IsActive = true;
-		 // Each entry into the trigger starts another sequence.
+		 // Only the first entry into the trigger starts the sequence.
 		 this.nme.StartCoroutine(NMESequence());
 	}
 	

@@ -176,6 +176,7 @@ public class LineBatchRenderer : MonoBehaviour {
 		colors[startIdx + 3] = line.endColor;
 		// The z of vtx2 carries the segment's end time, used by SweepSegments.
 		segmentTimes[currentSegment] = line.vtx2.z;
+		freeSlots --;
 		return OnSegmentAdded();
 	}
 	

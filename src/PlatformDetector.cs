@@ -12,16 +12,16 @@ public class PlatformDetector : MonoBehaviour {
 	{
 		// The result is cached; after a failure it stays false and detection is not tried again.
 		if (!_isTVInitialized) {
-			using (AndroidJavaClass player = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
-				using (AndroidJavaObject activity = player.GetStatic<AndroidJavaObject> ("currentActivity")) {
-					try {
+			try {
+				using (AndroidJavaClass player = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
+					using (AndroidJavaObject activity = player.GetStatic<AndroidJavaObject> ("currentActivity")) {
 						// Calls IsTV on the current Android activity, so that activity must define
 						// the method.
 						_isTV = activity.Call<bool> ("IsTV");
-					} catch (System.Exception e) {
-						Debug.Log ("Error detecting TV: " + e.ToString ());
 					}
 				}
+			} catch (System.Exception e) {
+				Debug.Log ("Error detecting TV: " + e.ToString ());
 			}
 			_isTVInitialized = true;
 		}

@@ -36,9 +36,8 @@ public class SoundGenerator : MonoBehaviour, ISwitchable {
 			return this._isActive;
 		}
 		set {
-			// Turning on with audioLoop starts a new looped sound each time the setter gets true,
-			// even if one is already playing.
-			if(value && this.audioLoop && this.GetAudioClip()) {
+			// Turning on with audioLoop starts a looped sound unless one is already playing.
+			if(value && this.audioLoop && this.currentAudio == null && this.GetAudioClip()) {
 				this.currentAudio = SoundKit.instance.playSoundLooped(this.GetAudioClip());
 				this.ApplyAudioProperties();
 			}

@@ -282,8 +282,9 @@ public class UISelectionManager : MonoBehaviour
 		if( this.navigationCooldown > 0 )
 		{
 			// Cooldown uses real time so it still counts down when Time.timeScale is zero;
-			// lastTimestamp stays fixed until it ends. Example: two actions give 0.2 s.
+			// each frame takes off the time since the last one. Example: two actions give 0.2 s.
 			this.navigationCooldown = Mathf.Max( this.navigationCooldown - (Time.realtimeSinceStartup - this.lastTimestamp), 0);
+			this.lastTimestamp = Time.realtimeSinceStartup;
 			return;
 		}
 		

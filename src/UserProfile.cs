@@ -135,13 +135,13 @@ public class UserProfile
 	{
 		// File.Create truncates the existing file, so an exception before Close can leave it
 		// partly written.
-		FileStream fs = File.Create(savePath);
+		byte[] saveFileData;
+		using (FileStream fs = File.Create(savePath))
+		{
+			saveFileData = UserProfileWrapper.Wrap(data);
 
-		byte[] saveFileData = UserProfileWrapper.Wrap(data);
-
-		fs.Write(saveFileData, 0, saveFileData.Length);
-
-		fs.Close();
+			fs.Write(saveFileData, 0, saveFileData.Length);
+		}
 
 		// The same wrapped bytes are passed to GPSavedGameUtil.Save after the local write.
 		GPSavedGameUtil.Save(saveFileData);
@@ -178,7 +178,7 @@ public class UserProfile
 				else if(kvp.Value is int || kvp.Value is long)
 				{
 					//it's an int, take the bigger one
-					if(myData[key] != kvp.Value)
+					if(Convert.ToInt32(myData[key]) != Convert.ToInt32(kvp.Value))
 						didChange = true;
 					// Stored as int, so a long above int range makes Convert.ToInt32 throw.
 					myData[key] = Math.Max(Convert.ToInt32(myData[key]), Convert.ToInt32(kvp.Value));

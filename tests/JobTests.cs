@@ -236,18 +236,28 @@ namespace Tests
 			Assert.True(Named("follower").transform.position.x > followerX + 20f);
 
 			// Big guy encounter: its own music; the trigger wakes the big enemy, which walks its waypoints.
-			h = new Harness("Game", 5).Input(SkipIntro + "1.5 down D\n5 up D").Run(5);
+			// Stepping out and back in wakes it only once: it does not fade out again.
+			h = new Harness("Game", 5).Input(SkipIntro + "1.5 down D\n5 up D\n5.5 down A\n6 up A\n6 down D\n6.5 up D").Run(5);
 			Enemy nme = ((BigGuyEncounterLevelController)G.levelController).nme;
 			Assert.True(h.Has("[sound] start music_tension"));
 			Assert.True(nme.IsActive);
-			h.Run(4);
+			h.Run(1);
+			float alpha = 1f;
+			for (int i = 0; i < 20; i++)
+			{
+				h.Run(0.05f);
+				alpha = Mathf.Min(alpha, nme.gameObject.GetRenderables()[0].Alpha);
+			}
+			Assert.True(alpha > 0.5f);
+			h.Run(2);
 			Assert.True(nme.transform.position.y < -20f);
 
-			// Finale: the light opens, time slows down, and the game ends in the credits.
-			h = new Harness("Game", 6).Input(SkipIntro + "1.5 down D").Run(38);
-			Assert.True(h.Has("[sound] start nature"));
+			// Finale: the light opens (once, though the player steps back into it), time slows down, and the
+			// game ends in the credits.
+			h = new Harness("Game", 6).Input(SkipIntro + "1.5 down D\n26 up D\n26 down A\n27 up A\n27 down D").Run(38);
+			Assert.Equal(1, Count(h, "[sound] start nature"));
 			Assert.True(Time.timeScale < 1f);
-			h.Run(20);
+			h.Run(22);
 			Assert.True(h.Has("[scene] Credits"));
 		}
 
@@ -331,6 +341,11 @@ namespace Tests
 			Assert.True(h.Has("[url] http://www.audio.example"));
 			Assert.True(h.Has("[scene] LevelSelect"));
 
+			// Going back while the mouse is held leaves Level Select at normal speed.
+			h = new Harness("Credits").Input("1 mouse down 640 360\n2 click OnClickBack").Run(2.5f);
+			Assert.True(h.Has("[scene] LevelSelect"));
+			Assert.Equal(1f, Time.timeScale);
+
 			h = new Harness("Credits", save: SaveWith("{\"unlocked_level\": 7}"));
 			GameModel.instance.GotoCredits(true);
 			h.Run(1);
@@ -357,10 +372,14 @@ namespace Tests
 			cloud.metadata = new SavedGameMetadata { Filename = "darkecho_save.png" };
 			cloud.data = UserProfileWrapper.Wrap("{\"unlocked_level\": 3, \"starred_levels\": {\"1\": true}}");
 			Social.SetSignInSucceeds(true);
-			h.Input("2.5 click OnClickOptions\n3.2 click ClickSignIn").Run(3.5f);
+			h.Input("2.5 click OnClickOptions\n3.2 click ClickSignIn\n3.6 click ClickSignIn\n3.8 click ClickSignIn").Run(3.5f);
 			Assert.Contains("\"unlocked_level\":3", Saved(h));
 			Assert.Contains("\"starred_levels\":{\"1\":true}", Saved(h));
 			Assert.Contains("\"unlocked_level\":3", UserProfileWrapper.Unwrap(cloud.data).Replace(" ", ""));
+			// Signing out and in again reads the same numbers back: nothing to merge.
+			h.Run(0.5f);
+			Assert.Equal(2, Count(h, "GPGS read success"));
+			Assert.Equal(1, Count(h, "Successfully merged progress"));
 		}
 
 		[Fact]

@@ -110,7 +110,7 @@ namespace Tests
 			Assert.Same(play, manager.CurrentSelection);
 			manager.CurrentControlType = UISelectionManager.ControlType.Gamepad;
 			Assert.True(play.IsSelected);
-			h.Input("1.0 axis Joystick1Analog1 -1\n1.1 axis Joystick1Analog1 0").Run(0.3f);
+			h.Input("1.1 axis Joystick1Analog1 -1\n1.2 axis Joystick1Analog1 0").Run(0.4f);
 			Assert.Same(back, manager.CurrentSelection);
 		}
 
