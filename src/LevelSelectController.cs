@@ -212,16 +212,16 @@ public class LevelSelectController : MonoBehaviour
 	{
 		// One random phase per build so the sine wave differs between visits but stays smooth
 		// across neighbouring boxes.
-		float random = UnityEngine.Random.value * 10000;
+		float sinePhase = UnityEngine.Random.value * 10000;
 
 		bool hasTestLevels = false;
 
 		for (int i = 0; i < levelList.Count; ++i)
 		{
-			float rand = UnityEngine.Random.Range(minRandY, maxRandY);
-			rand += Mathf.Sin(random + i * ySinePeriodScaler) * ySineScaler;
+			float y = UnityEngine.Random.Range(minRandY, maxRandY);
+			y += Mathf.Sin(sinePhase + i * ySinePeriodScaler) * ySineScaler;
 
-			Vector3 pos = new Vector3(distanceBetween * i, rand, 0);
+			Vector3 pos = new Vector3(distanceBetween * i, y, 0);
 			GameObject go = Instantiate(levelBoxPrefab, pos, Quaternion.identity) as GameObject;
 			go.SetActive(true);
 
@@ -273,14 +273,14 @@ public class LevelSelectController : MonoBehaviour
 		    bool locked = !GameModel.instance.HasUnlockedLevel(i);
             bool starred = GameModel.instance.HasStarredLevel(i);
 
-		    bool isLightProgress1 = !GameModel.instance.HasUnlockedLightLevel(i);
-            bool isLightProgress2 = GameModel.instance.HasStarredLevel(i);
+		    bool lightLocked = !GameModel.instance.HasUnlockedLightLevel(i);
+            bool lightStarred = GameModel.instance.HasStarredLevel(i);
 
 			// web and test levels are always unlocked
 			if (level.levelType == BaseLevelController.LevelType.Web || level.isTestLevel)
 			{
                 locked = false;
-			    isLightProgress1 = false;
+			    lightLocked = false;
 			}
 
 			// Test overrides replace every unlock and star state computed above, including the web
@@ -289,16 +289,16 @@ public class LevelSelectController : MonoBehaviour
 			{
                 locked = i >= testUnlockedLevel;
 				starred = i < testStarredLevel;
-                isLightProgress1 = i >= testUnlockedLightLevel;
-                isLightProgress2 = i < testStarredLightLevel;
+                lightLocked = i >= testUnlockedLightLevel;
+                lightStarred = i < testStarredLightLevel;
 			}
 
 			box.levelSelect = this;
 			box.Init(level.LevelName, i, level.index);
 			box.SetLocked(locked);
 			box.SetStarred(starred);
-		    box.SetLightLocked(isLightProgress1);
-            box.SetLightStarred(isLightProgress2);
+		    box.SetLightLocked(lightLocked);
+            box.SetLightStarred(lightStarred);
 
 			if (level.isTestLevel)
 			{

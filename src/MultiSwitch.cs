@@ -45,18 +45,18 @@ public class MultiSwitch
 
     public void Update()
     {
-        int num = 0;
+        int numMatching = 0;
         foreach(var switchObj in switches)
         {
             if(switchObj.IsActive == targetValue)
             {
-                num++;
+                numMatching++;
             }
         }
         bool lastState = isActive;
         // An empty list never counts as active, even though every switch in it would trivially
         // match.
-        isActive = num == switches.Count && num > 0;
+        isActive = numMatching == switches.Count && numMatching > 0;
         if(isActive && !lastState)
         {
             Activate(true);

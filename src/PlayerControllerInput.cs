@@ -66,18 +66,18 @@ public class PlayerControllerInput : MonoBehaviour
             }
 
             // Throw clockwise - L3
-            Vector2 l3 = InputManager.ActiveDevice.RightStick.Vector;
+            Vector2 rightStick = InputManager.ActiveDevice.RightStick.Vector;
             // A right-stick throw fires once when the stick passes 0.8 squared magnitude and
             // re-arms only after it falls back below 0.3, so holding the stick does not throw
             // again.
-            if (l3.sqrMagnitude >= 0.8f && !rightStickThrow)
+            if (rightStick.sqrMagnitude >= 0.8f && !rightStickThrow)
             {
                 throwRock = true;
-                throwDir = l3;
+                throwDir = rightStick;
 
                 rightStickThrow = true;
             }
-            else if (l3.sqrMagnitude < 0.3f)
+            else if (rightStick.sqrMagnitude < 0.3f)
             {
                 rightStickThrow = false;
             }

@@ -107,7 +107,7 @@ public class SoundGenerator : MonoBehaviour, ISwitchable {
 
 		// Waves drawn in the normal line color count as footsteps, which SoundWaveSwitch reacts
 		// to; any other color counts as a button press.
-		var soundMat = (this.color == this.level.renderOptions.normalLineColor ? SoundType.FOOTSTEP : SoundType.BUTTON_PRESS);
+		var soundType = (this.color == this.level.renderOptions.normalLineColor ? SoundType.FOOTSTEP : SoundType.BUTTON_PRESS);
 		var scaledLifetime = this.lifetime;
 		var scaledNumWaves = this.numWaves;
 		if (this.scaleWaveLifetime) {
@@ -119,7 +119,7 @@ public class SoundGenerator : MonoBehaviour, ISwitchable {
 		if (this.scaleNumWaves) {
 			scaledNumWaves = Mathf.RoundToInt(scaledNumWaves * ((float) this.numBursts / this.burstsPerActivation));
 		}
-		this.level.MakeSound(spawnPoint, scaledNumWaves, scaledLifetime, this.color, this.maxBounces, soundMat);
+		this.level.MakeSound(spawnPoint, scaledNumWaves, scaledLifetime, this.color, this.maxBounces, soundType);
 		if (this.soundNames != null && this.soundNames.Length > 0 && !this.hasPlayedSound && !this.audioLoop) {
 			if (this.allowOverlap || this.currentAudio == null) {
 				this.currentAudio = SoundKit.instance.playSound(this.GetAudioClip());

@@ -30,12 +30,12 @@ public class SoundSwitch : MonoBehaviour {
 
 	void HandleOnTap (float power) {
 		// Squared distance; compared against radius squared to avoid a square root.
-		float r = Vector2.SqrMagnitude(level.gameController.player.transform.position - transform.position);
-		if (r < radius * radius) {
+		float sqrDistance = Vector2.SqrMagnitude(level.gameController.player.transform.position - transform.position);
+		if (sqrDistance < radius * radius) {
 			if (power > 0.7f) {
 				activated = true;
 				// Delay mimics the sound travelling from the player to the switch at soundSpeed.
-				activationDelay = Mathf.Sqrt(r) / level.renderOptions.soundSpeed;
+				activationDelay = Mathf.Sqrt(sqrDistance) / level.renderOptions.soundSpeed;
 			}
 		}
 	}

@@ -173,7 +173,7 @@ public class TitleController : MonoBehaviour
 		playButtonText.collider.enabled = false;
 		yield return new WaitForSeconds(1);
 
-		int t = 0;
+		int letterIndex = 0;
 		foreach(TitleSoundGenerator sg in soundGenerators)
 		{
 			sg.enabled = true;
@@ -190,7 +190,7 @@ public class TitleController : MonoBehaviour
 			
 			// Staggers the letters, e.g. with 0.2 s the third generator bursts 0.4 s later than
 			// the first.
-			sg.timeUntilBurst += delayBetweenLetters *t++;
+			sg.timeUntilBurst += delayBetweenLetters *letterIndex++;
 		}
 		
 		// Wait for title letters to appear
