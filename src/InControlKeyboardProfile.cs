@@ -28,7 +28,7 @@ public class InControlKeyboardProfile : UnityInputDeviceProfile
 		{
 			new InputControlMapping
 			{
-				Handle = "Sneak",
+				Handle = "Tap",
 				Target = InputControlType.Action1,
 				Source = KeyCodeButton( KeyCode.Space, KeyCode.Return)
 			},
@@ -40,7 +40,7 @@ public class InControlKeyboardProfile : UnityInputDeviceProfile
 			},
 			new InputControlMapping
 			{
-				Handle = "Tap",
+				Handle = "Sneak",
 				Target = InputControlType.Action3,
 				Source = KeyCodeButton( KeyCode.LeftShift, KeyCode.RightShift )
 			},
