@@ -19,16 +19,15 @@ public static class Extensions
     /// </summary>
     public static Color InvertIfNotGreyscale(this Color color)
     {
-        Color temp = color;
-        if(temp.r == temp.g && temp.g == temp.b)
+        if(color.r == color.g && color.g == color.b)
         {
             return color;
         }
         // Each channel is mirrored around 0.5, e.g. (1, 0.2, 0) becomes (0, 0.8, 1).
-        temp.r = 1-temp.r;
-        temp.g = 1-temp.g;
-        temp.b = 1-temp.b;
-        return temp;
+        color.r = 1-color.r;
+        color.g = 1-color.g;
+        color.b = 1-color.b;
+        return color;
     }
 
     /// <summary>
@@ -55,9 +54,7 @@ public static class Extensions
         byte b = byte.Parse(hex.Substring(4,2), System.Globalization.NumberStyles.HexNumber);
         byte a = byte.Parse(hex.Substring(6,2), System.Globalization.NumberStyles.HexNumber);
 
-        Color32 c = new Color32(r, g, b, a);
-
-        return c;
+        return new Color32(r, g, b, a);
     }
 
     /// <summary>
@@ -69,9 +66,7 @@ public static class Extensions
         byte g = byte.Parse(hex.Substring(2,2), System.Globalization.NumberStyles.HexNumber);
         byte b = byte.Parse(hex.Substring(4,2), System.Globalization.NumberStyles.HexNumber);
 
-        Color32 c = new Color32(r, g, b, 255);
-
-        return c;
+        return new Color32(r, g, b, 255);
     }
     
     /// <summary>

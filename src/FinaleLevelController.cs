@@ -196,7 +196,7 @@ public class FinaleLevelController : BaseLevelController
 		
 		this.gameController.player.gameObject.SetActive(false);
 		
-		((FollowTarget)this.gameController.gameCamera.GetComponent<FollowTarget>()).enabled = false;
+		this.gameController.gameCamera.GetComponent<FollowTarget>().enabled = false;
 		
 		// Reset before the scaled waits below, which would never finish at scale zero.
 		Time.timeScale = 1.0f;

@@ -32,7 +32,7 @@ public class FollowerLevelController : BaseLevelController
 		}
 		Vector3 targetPos = playerPos + swingAdjust;
 		
-		Vector2 toTarget = (Vector2)(targetPos - followerPos);
+		Vector2 toTarget = targetPos - followerPos;
 		// Large gain to overcome mass 1000 and drag 10; force grows with distance.
 		this.followerBody.AddForce(toTarget * 100000f);
 	}

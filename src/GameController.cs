@@ -387,7 +387,7 @@ public class GameController : MonoBehaviour
         player.collectedTreasure = true;
         // The sound arc spans 0.6 radians, centred on the angle from the treasure's centre to the
         // player.
-        float angleFromPlayer = treasure.rect.center.AngleTo((Vector2)player.transform.position);
+        float angleFromPlayer = treasure.rect.center.AngleTo(player.transform.position);
         float a1 = angleFromPlayer - 0.3f;
         float a2 = angleFromPlayer + 0.3f;
         level.MakeSound(player.transform.position, 40, 5, renderOptions.treasureColor, 5, SoundType.CUSTOM, renderOptions.lineWidth, a1, a2);

@@ -118,18 +118,15 @@ public class LevelBuilder : MonoBehaviour {
 	}
 
 	public Vector3 GetMarkerPos(string name) {
-		GameObject obj = GetNamedObject(name);
-		return obj.transform.position;
+		return GetNamedObject(name).transform.position;
 	}
 
 	public ScriptTrigger GetTrigger(string name) {
-		GameObject obj = GetNamedObject(name);
-		return obj.GetComponent<ScriptTrigger>();
+		return GetNamedObject(name).GetComponent<ScriptTrigger>();
 	}
 
 	public Switch GetSwitch(string name) {
-		GameObject obj = GetNamedObject(name);
-		return obj.GetComponent<Switch>();
+		return GetNamedObject(name).GetComponent<Switch>();
 	}
 
 	void Update() {
@@ -231,7 +228,7 @@ public class LevelBuilder : MonoBehaviour {
 
 		foreach (object element in root.GetList("objects")) {
 			MiniJSON.JsonObject item = new MiniJSON.JsonObject(element);
-			MiniJSON.JsonObject obj = new MiniJSON.JsonObject(); ;
+			MiniJSON.JsonObject obj = new MiniJSON.JsonObject();
 			Rect bounds = new Rect();
 			Vector2 pos = new Vector2();
 			
@@ -915,7 +912,7 @@ public class LevelBuilder : MonoBehaviour {
 			// The offset lies along the wave's own direction of travel, including extraVelocity,
 			// so a wave starts further along its path. It is not a random jitter.
 			if (useRandomStartOffset) {
-				startPosOffset = ((Vector2)velocity.normalized) * UnityEngine.Random.Range(startOffsetMin, startOffsetMax);
+				startPosOffset = velocity.normalized * UnityEngine.Random.Range(startOffsetMin, startOffsetMax);
 			}
 
 			// A maxBounces of 0 is treated as 4, so callers cannot ask for a wave that never

@@ -28,7 +28,7 @@ namespace Tests
 		{
 			new Harness("Game");
 			BaseLevelController controller;
-			if (shipped >= 0) controller = (BaseLevelController)Object.Instantiate(LevelDatabase.Get.levels[shipped]);
+			if (shipped >= 0) controller = Object.Instantiate(LevelDatabase.Get.levels[shipped]);
 			else
 			{
 				controller = new GameObject("TestLevel").AddComponent<BaseLevelController>();
