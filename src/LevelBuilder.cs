@@ -973,8 +973,8 @@ public class LevelBuilder : MonoBehaviour {
 
 	private void OnDrawGizmosSelected() {
 		if (Application.isPlaying && debugDrawPartitions) {
-			float xStep = 30f;
-			float yStep = 30f;
+			float xStep = GridSpacePartitioner.GRID_SIZE_X;
+			float yStep = GridSpacePartitioner.GRID_SIZE_Y;
 			// Debug gizmos scan a 60x60 grid of 30-unit cells around the origin and draw only the
 			// cells that hold items.
 			for (int y = -30; y < 30; y++) {
