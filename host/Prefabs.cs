@@ -13,7 +13,7 @@ namespace Host
 		{
 			Enemy = EnemyPrefab("Enemy", false, Color.red);
 			BigEnemy = EnemyPrefab("BigEnemy", true, Color.red);
-			LightEnemy = EnemyPrefab("LightworldEnemy", false, new Color(0f, 1f, 1f));
+			LightEnemy = EnemyPrefab("LightworldEnemy", false, Color.cyan);
 
 			Exit = WithSprite("Exit", "exit");
 			Exit.AddComponent<ExitPoint>();

@@ -419,7 +419,7 @@ namespace Tests
 			Assert.Equal(new[] { 1f - dark.r, 1f - dark.g, 1f - dark.b }, new[] { light.r, light.g, light.b });
 			Assert.NotNull(Named("light_nme"));
 			Assert.Null(Named("dark_block"));
-			Assert.Equal(new Color(0f, 1f, 1f), Named("light_nme").GetComponent<Enemy>().waveColor);
+			Assert.Equal(Color.cyan, Named("light_nme").GetComponent<Enemy>().waveColor);
 
 			h = new Harness("Game", 0, WorldType.Lightworld, save: save).Input(SkipIntro + "1.5 down D").Run(14);
 			Assert.Contains("\"unlocked_light_level\":1", Saved(h));
