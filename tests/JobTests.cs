@@ -1,4 +1,4 @@
-// One test for each job of ../shared/PLAN.md, played through the host as a player would.
+// One test for each job that the game sets out to do, played through the host as a player would.
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -43,7 +43,7 @@ namespace Tests
 		static GameObject Named(string name) { return G.level.GetNamedObject(name, true); }
 
 		[Fact]
-		public void J01_TitleSkipsSplashesDrawsLettersAndPlayGoesToLevelOneOrLevelSelect()
+		public void TitleSkipsSplashesDrawsLettersAndPlayGoesToLevelOneOrLevelSelect()
 		{
 			const string input = "0.8 click Play\n1 press Return\n2 click SkipSplashScreen\n6.5 click Play";
 			Harness h = new Harness("Title").Input(input).Run(6.4f);
@@ -62,7 +62,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J02_PlayLevelShowsIntroStartsMusicBuildsFilteredLevelAndCameraFollows()
+		public void PlayLevelShowsIntroStartsMusicBuildsFilteredLevelAndCameraFollows()
 		{
 			Harness h = new Harness("Game", 2).Input(SkipIntro + "1.5 down D").Run(0.5f);
 			Assert.True(h.Has("[text] IntroText: - III -\nEchoes"));
@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J03_PlayerWalksSneaksTapsThrowsAndFollowsTouch()
+		public void PlayerWalksSneaksTapsThrowsAndFollowsTouch()
 		{
 			Harness h = new Harness("Game", 2).Input(SkipIntro + "1.5 down D\n3.5 down LeftShift\n4.4 up LeftShift\n4.5 up D\n5 down Space\n6.2 up Space\n7 press Space\n8 press Z\n10 mouse down 1000 360\n11 mouse up").Run(3.5f);
 			Vector3 walked = PlayerAt;
@@ -110,7 +110,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J04_SoundWavesTravelBounceFadeAndTakeTheExitsLook()
+		public void SoundWavesTravelBounceFadeAndTakeTheExitsLook()
 		{
 			Harness h = new Harness("Game", 0).Input(SkipIntro + "2 press Return").Run(2.8f);
 			LevelBuilder level = G.level;
@@ -138,7 +138,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J05_EnemyHearsATapComesAndKills()
+		public void EnemyHearsATapComesAndKills()
 		{
 			Harness h = new Harness("Game", 1).Input(SkipIntro + "1.5 down Space\n2.7 up Space").Run(9);
 			Enemy hunter = Named("nme1").GetComponent<Enemy>(), sleeper = Named("sleeper").GetComponent<Enemy>();
@@ -153,7 +153,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J06_TrapKillsAndTheLevelReloadsAsARetry()
+		public void TrapKillsAndTheLevelReloadsAsARetry()
 		{
 			Harness h = new Harness("Game", 1).Input(SkipIntro + "1.5 down D").Run(6);
 			Assert.True(G.player.isDead);
@@ -171,7 +171,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J07_ExitWinsSavesProgressAndLoadsTheNextLevel()
+		public void ExitWinsSavesProgressAndLoadsTheNextLevel()
 		{
 			Harness h = new Harness("Game", 0).Input(SkipIntro + "1.5 down D").Run(8);
 			Assert.True(G.hasWon);
@@ -183,7 +183,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J08_TreasureIsStarredSavedHintedAndReported()
+		public void TreasureIsStarredSavedHintedAndReported()
 		{
 			Harness h = new Harness("Game", 1).Input(SkipIntro + "1.5 down S\n3 up S\n3 down D\n12 up D\n12 down S\n13 up S").Run(13.5f);
 			Assert.True(G.player.collectedTreasure);
@@ -195,7 +195,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J09_LevelObjectsRespondOnTheWayThroughEchoes()
+		public void LevelObjectsRespondOnTheWayThroughEchoes()
 		{
 			Harness h = new Harness("Game", 2).Input(SkipIntro + "1.5 down D\n16.8 up D\n16.8 down S\n17.6 up S\n17.8 down Space\n19 up Space\n20 down D").Run(14.3f);
 			float shake = 0f;
@@ -219,7 +219,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J10_ScriptedLevelsRunTheirControllers()
+		public void ScriptedLevelsRunTheirControllers()
 		{
 			// GridMaze: the trigger wakes a big enemy that then walks to its end marker.
 			Harness h = new Harness("Game", 3).Input(SkipIntro + "1.5 down D\n8 up D").Run(8);
@@ -262,7 +262,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J11_PauseStopsTimeAndSoundsThenResumeRestartAndExit()
+		public void PauseStopsTimeAndSoundsThenResumeRestartAndExit()
 		{
 			Harness h = new Harness("Game", 2).Input(SkipIntro + "2 press Escape\n2.5 down D\n3.3 click OnPressResume\n4.5 up D\n5 click OnPressPause\n5.6 click OnPressRestart\n9 press Escape\n9.6 press Escape").Run(3.2f);
 			Assert.Equal(0f, Time.timeScale);
@@ -284,7 +284,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J12_LevelSelectShowsBoxesSlidesScrollsSelectsAndStartsALevel()
+		public void LevelSelectShowsBoxesSlidesScrollsSelectsAndStartsALevel()
 		{
 			Harness h = new Harness("LevelSelect", save: SaveWith("{\"unlocked_level\": 2, \"starred_levels\": {\"0\": true}}"))
 				.Input("3 mouse down 640 360\n3.1 mouse move 340 360\n3.2 mouse move 40 360\n3.3 mouse up\n6 press RightArrow\n6.5 press RightArrow\n7 press RightArrow\n8 press Return").Run(0.1f);
@@ -310,7 +310,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J13_OptionsPanelLinksSignInAchievementsAndCredits()
+		public void OptionsPanelLinksSignInAchievementsAndCredits()
 		{
 			Harness h = new Harness("LevelSelect").Input("2.5 click OnClickOptions\n3.2 click OnClickMoreGames\n3.3 click OnClickGameURL\n3.4 click OnClickDRAVELIO\n3.5 click OnClickAchievements\n3.7 click ClickSignIn\n3.8 click OnClickAchievements\n3.9 click OptionsBack\n4.7 click OnClickOptions\n5.4 click OnClickCredits").Run(3.6f);
 			Assert.True(h.Has("[text] SignInText: Sign in"));
@@ -330,7 +330,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J14_CreditsSpeedUpGoBackAndOpenTheLightWorldAfterTheLastLevel()
+		public void CreditsSpeedUpGoBackAndOpenTheLightWorldAfterTheLastLevel()
 		{
 			Harness h = new Harness("Credits").Input("1 mouse down 640 360\n2.5 mouse up\n3.5 click OnClickAudioCredits\n4 press Escape").Run(2);
 			Assert.Equal(2f, Time.timeScale);
@@ -358,7 +358,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J15_SaveFileFallsBackToTheOldNameIsStampedAndMergesTheCloud()
+		public void SaveFileFallsBackToTheOldNameIsStampedAndMergesTheCloud()
 		{
 			Harness h = new Harness("Title", save: SaveWith("{\"unlocked_level\": 2}", GameModel.PROFILE_OLD_FILENAME)).Run(0.1f);
 			Assert.True(h.Has("[warning] Using old save file"));
@@ -383,14 +383,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J16_TextsFollowTheSystemLanguage()
+		public void TextsFollowTheSystemLanguage()
 		{
 			Harness h = new Harness("Game", 0, language: SystemLanguage.French).Run(0.1f);
 			Assert.True(h.Has("[text] IntroText: - I -\nLe Noir"));
 		}
 
 		[Fact]
-		public void J17_MenusFollowGamepadAndKeyboardAndTheGamepadMovesThePlayer()
+		public void MenusFollowGamepadAndKeyboardAndTheGamepadMovesThePlayer()
 		{
 			Harness h = new Harness("LevelSelect", save: SaveWith("{\"unlocked_level\": 5}"), joysticks: "Cyborg Force Rumble Pad")
 				.Input("3 down Joystick1Button7\n3.9 up Joystick1Button7\n4.5 press UpArrow\n5 press Return").Run(1);
@@ -411,7 +411,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J18_LightWorldInvertsColoursSwapsObjectsAndKeepsItsOwnProgress()
+		public void LightWorldInvertsColoursSwapsObjectsAndKeepsItsOwnProgress()
 		{
 			string save = SaveWith("{\"unlocked_level\": 7}");
 			Harness h = new Harness("Game", 2, WorldType.Lightworld, save: save).Input(SkipIntro).Run(1.5f);
