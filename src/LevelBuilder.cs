@@ -235,7 +235,7 @@ public class LevelBuilder : MonoBehaviour {
 			string objName = item.GetString("name");
 			bool isActive = item.GetBool("enabled", true);
 
-			object collider = null;
+			object instance = null;
 
 			bool darkOnly = item.GetBool("darkonly", false);
 			bool lightOnly = item.GetBool("lightonly", false);
@@ -273,7 +273,7 @@ public class LevelBuilder : MonoBehaviour {
 
 			switch(item.GetString("type")) {
 			case "box":
-				collider = CreateBoxCollider(bounds.x,
+				instance = CreateBoxCollider(bounds.x,
 				                             bounds.y,
 				                             bounds.width,
 				                             bounds.height,
@@ -282,7 +282,7 @@ public class LevelBuilder : MonoBehaviour {
 				break;
 				
 			case "circle":
-				collider = CreateCircleCollider(bounds.x,
+				instance = CreateCircleCollider(bounds.x,
 				                                bounds.y, 
 				                                scale(item.GetFloat("radius")),
 				                                objName);
@@ -309,15 +309,15 @@ public class LevelBuilder : MonoBehaviour {
 					sw.InitMultiSwitch(triggerNames, item.GetBool("targetValue"));
 				}
 
-				collider = sw;
+				instance = sw;
 				break;
 
 			case "rock":
-				collider = CreateRockPickup(bounds.x, bounds.y, bounds.width, bounds.height, item.GetInt("count", 1));
+				instance = CreateRockPickup(bounds.x, bounds.y, bounds.width, bounds.height, item.GetInt("count", 1));
 				break;
 
 			case "enemy":
-				collider = CreateEnemy(pos.x,
+				instance = CreateEnemy(pos.x,
 				                       pos.y,
 				                       objName,
 				                       item.GetBool("accelerated"),
@@ -327,7 +327,7 @@ public class LevelBuilder : MonoBehaviour {
 				break;
 
 			case "trap":
-				collider = CreateTrap(bounds.x,
+				instance = CreateTrap(bounds.x,
 				                      bounds.y, 
 				                      bounds.width,
 				                      bounds.height,
@@ -335,24 +335,24 @@ public class LevelBuilder : MonoBehaviour {
 				break;
 
 			case "exit":
-				collider = CreateExit(bounds.x, bounds.y, bounds.width, bounds.height);
+				instance = CreateExit(bounds.x, bounds.y, bounds.width, bounds.height);
 				break;
 
 			case "player":
 				float rot = item.GetFloat("rotation") * Mathf.Deg2Rad;
-				collider = CreatePlayer(pos, rot);
+				instance = CreatePlayer(pos, rot);
 				break;
 
 			case "trigger":
-				collider = CreateScriptTrigger(bounds.x, bounds.y, bounds.width, bounds.height, objName);
+				instance = CreateScriptTrigger(bounds.x, bounds.y, bounds.width, bounds.height, objName);
 				break;
 
 			case "ground":
-				collider = CreateGround(bounds, GetBounds(item.GetObject("innerBounds")), item);
+				instance = CreateGround(bounds, GetBounds(item.GetObject("innerBounds")), item);
 				break;
 
 			case "sound":
-				collider = CreateSoundGenerator(objName, pos, item);
+				instance = CreateSoundGenerator(objName, pos, item);
 				break;
 
 			case "camera":
@@ -364,56 +364,56 @@ public class LevelBuilder : MonoBehaviour {
 				break;
 
 			case "water":
-				collider = CreateDeepWater(bounds, objName);
+				instance = CreateDeepWater(bounds, objName);
 				break;
 
 			case "treasure":
 				if (levelController.HasTreasure) {
-					collider = CreateTreasure(bounds);
+					instance = CreateTreasure(bounds);
 				} else {
 					Debug.LogError("Something bad happened with guessing if the level had a treasure.");
 				}
 				break;
 
 			case "hidden":
-				collider = CreateHiddenArea(bounds, item.GetFloat("rotation"), objName);
+				instance = CreateHiddenArea(bounds, item.GetFloat("rotation"), objName);
 				break;
 
 			case "marker":
-				collider = CreateMarker(objName, pos, item.GetFloat("rotation", 0f) * Mathf.Deg2Rad);
+				instance = CreateMarker(objName, pos, item.GetFloat("rotation", 0f) * Mathf.Deg2Rad);
 				break;
 
 			case "footstep_generator":
-				collider = CreateFootstepGenerator(objName, pos, item);
+				instance = CreateFootstepGenerator(objName, pos, item);
 				break;
 
 			case "sound_switch":
-				collider = CreateSoundSwitch(objName, pos, scale(item.GetFloat("radius")), item);
+				instance = CreateSoundSwitch(objName, pos, scale(item.GetFloat("radius")), item);
 				break;
 
 			case "sound_wave_switch":
-				collider = CreateSoundWaveSwitch(objName, bounds, item);
+				instance = CreateSoundWaveSwitch(objName, bounds, item);
 				break;
 
 			case "screen_shaker":
-				collider = CreateScreenShaker(objName, pos, item);
+				instance = CreateScreenShaker(objName, pos, item);
 				break;
 			}
 
 			// Names go into the lookup only for objects that were created. Dictionary.Add throws
 			// if two created objects share a name, or if a mover name repeats an object name.
-			if (!string.IsNullOrEmpty(objName) && collider != null) {
-				if (collider is Component) {
-					namedObjectLookup.Add(objName, ((Component)collider).gameObject);
-				} else if (collider is GameObject) {
-					namedObjectLookup.Add(objName, collider as GameObject);
+			if (!string.IsNullOrEmpty(objName) && instance != null) {
+				if (instance is Component) {
+					namedObjectLookup.Add(objName, ((Component)instance).gameObject);
+				} else if (instance is GameObject) {
+					namedObjectLookup.Add(objName, instance as GameObject);
 				}
 			}
 
 			// The "enabled" flag is pushed onto anything implementing ISwitchable, whatever its
 			// type.
-			if (collider != null && collider is ISwitchable) {
-				(collider as ISwitchable).IsActive = isActive;
+			if (instance != null && instance is ISwitchable) {
+				(instance as ISwitchable).IsActive = isActive;
 			}
 
 			bool hasWaypoints = false;
@@ -452,9 +452,9 @@ public class LevelBuilder : MonoBehaviour {
 
 			// A disabled plain collider is switched off here. With waypoints it stays enabled, and
 			// the mover's IsActive carries the state instead.
-			if (!isActive && collider is Collider2D) {
+			if (!isActive && instance is Collider2D) {
 				if (!hasWaypoints) {
-					(collider as Collider2D).enabled = false;
+					(instance as Collider2D).enabled = false;
 				}
 			}
 		}
