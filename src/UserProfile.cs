@@ -135,11 +135,10 @@ public class UserProfile
 	{
 		// File.Create truncates the existing file, so an exception before Close can leave it
 		// partly written.
-		byte[] saveFileData;
+		byte[] saveFileData = UserProfileWrapper.Wrap(data);
+
 		using (FileStream fs = File.Create(savePath))
 		{
-			saveFileData = UserProfileWrapper.Wrap(data);
-
 			fs.Write(saveFileData, 0, saveFileData.Length);
 		}
 
